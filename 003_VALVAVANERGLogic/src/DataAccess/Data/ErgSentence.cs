@@ -1,0 +1,19 @@
+using System;
+
+namespace VALVAVAN.ERG.Logic.DataAccess.Data
+{
+    /// <summary>
+    /// Holds one guide sentence; Code exposes the stored format code under a different name.
+    /// </summary>
+    public class ErgSentence
+    {
+        private int ERG_Sentence_ID;
+        private String stringValue;
+        private int formatCode;
+
+        public ErgSentence() { }
+        public int Code { get => formatCode; set => formatCode = value; }
+        public String StringValue { get => stringValue; set => stringValue = value; }
+        public int ErgSentenceID { get => ERG_Sentence_ID; set => ERG_Sentence_ID = value; }
+    }
+}
