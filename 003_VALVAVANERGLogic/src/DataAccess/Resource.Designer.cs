@@ -48,7 +48,7 @@ namespace VALVAVAN.ERG.Logic.DataAccess {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to {0}/{1}.
+        ///   Looks up a localized string similar to {0}/{1} {2}.
         /// </summary>
         public static string DisplayNumberFraction {
             get {
@@ -57,7 +57,7 @@ namespace VALVAVAN.ERG.Logic.DataAccess {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to {0} - {1}.
+        ///   Looks up a localized string similar to {0} - {1} {2}.
         /// </summary>
         public static string DisplayNumberRange {
             get {
@@ -66,7 +66,7 @@ namespace VALVAVAN.ERG.Logic.DataAccess {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to {0}.
+        ///   Looks up a localized string similar to {0}{1}{2} {3}.
         /// </summary>
         public static string DisplayNumberStandard {
             get {
@@ -75,7 +75,7 @@ namespace VALVAVAN.ERG.Logic.DataAccess {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to ISOLATE in all directions for at least {0} {1} and CONSIDER EVACUATION {2}..
+        ///   Looks up a localized string similar to ISOLATE in all directions for at least {0} and CONSIDER EVACUATION for {1} {2}..
         /// </summary>
         public static string GuidePageDistanceSentenceIsolationAndEvacuation {
             get {
@@ -84,7 +84,7 @@ namespace VALVAVAN.ERG.Logic.DataAccess {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to ISOLATE in all directions for at least {0} {1}..
+        ///   Looks up a localized string similar to ISOLATE in all directions for at least {0}..
         /// </summary>
         public static string GuidePageDistanceSentenceIsolationOnly {
             get {
@@ -111,7 +111,7 @@ namespace VALVAVAN.ERG.Logic.DataAccess {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to ISOLATE IN ALL DIRECTIONS for at least {0} {1} and consider an immediate precautionary evacuation of at least:.
+        ///   Looks up a localized string similar to ISOLATE IN ALL DIRECTIONS for at least {0} and consider an immediate precautionary evacuation of at least {1}..
         /// </summary>
         public static string TiipadDistanceSentence {
             get {

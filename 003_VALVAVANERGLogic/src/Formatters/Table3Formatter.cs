@@ -182,9 +182,9 @@ namespace VALVAVAN.ERG.Logic.Formatters
 
             // Sets the resource cultures before any template or wind label is read. These are
             // static, so they affect every other user of these resources.
-            TiipadDataFormatterResource.Culture = asCultureInfo(locale);
+            TiipadDataFormatterResource.Culture = locale.asCultureInfo();
 
-            Table3FormatterResource.Culture = asCultureInfo(locale);
+            Table3FormatterResource.Culture = locale.asCultureInfo();
             string linkTemplate = Table3FormatterResource.Table3Link;
             string tableTemplate = Table3FormatterResource.Table3Table;
 

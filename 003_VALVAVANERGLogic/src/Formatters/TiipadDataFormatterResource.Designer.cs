@@ -159,7 +159,7 @@ namespace VALVAVAN.ERG.Logic.Formatters {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to TIH Gas / Vapor.
+        ///   Looks up a localized string similar to &lt;th rowspan=&quot;2&quot;&gt;TIH Gas / Vapor&lt;/th&gt;.
         /// </summary>
         public static string TihColumnHeader {
             get {
@@ -222,10 +222,13 @@ namespace VALVAVAN.ERG.Logic.Formatters {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to &lt;th class=&quot;tti-un-cell&quot;&gt;UN/ID Number&lt;/th&gt;
-        ///&lt;th class=&quot;tti-material-cell&quot;&gt;Name of Material&lt;/th&gt;
-        ///&lt;th colspan=&quot;3&quot;&gt;Initial Isolation and Protective Action Distance&lt;/th&gt;
-        ///&lt;th rowspan=&quot;2&quot;&gt;{0}&lt;/th&gt;.
+        ///   Looks up a localized string similar to &lt;tr&gt;
+        ///&lt;td class=&quot;tti-un-cell&quot;&gt;{0}&lt;/td&gt;
+        ///&lt;td class=&quot;tti-material-cell&quot;&gt;{1}&lt;/td&gt;
+        ///{2}
+        ///{3}
+        ///{4}
+        ///&lt;/tr&gt;.
         /// </summary>
         public static string TiipadRow {
             get {

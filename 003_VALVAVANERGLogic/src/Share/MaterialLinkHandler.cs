@@ -3,7 +3,7 @@ namespace VALVAVAN.ERG.Logic.Share {
     using System.Collections.Specialized;
     using System.Web;
     using Logic.DataAccess.Data;
-    using Logic.Mapping.MapEnums;
+    using static Logic.Mapping.MapEnums;
 
     public class MaterialLinkHandler : ProtectiveDistanceMapLinkHandler {
 

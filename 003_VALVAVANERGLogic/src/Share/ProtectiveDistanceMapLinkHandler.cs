@@ -2,7 +2,7 @@ namespace VALVAVAN.ERG.Logic.Share {
     using System.Collections.Specialized;
     using System.Web;
     using Logic.DataAccess.Data;
-    using Logic.Mapping.MapEnums;
+    using static Logic.Mapping.MapEnums;
     using Logic.ReferenceEngine.DataAccess;
 
     public abstract class ProtectiveDistanceMapLinkHandler : AbstractLinkHandler {

@@ -7,6 +7,10 @@ namespace VALVAVAN.ERG.Logic.Util
     public class ApplicationPath
     {
         private const string URI_PREFIX = "file:\\";
+        /// <summary>
+        /// Where the directory separator is '/', the CodeBase folder comes out as "file:/dir".
+        /// </summary>
+        private const string ALT_URI_PREFIX = "file:";
         private const char ALT_DIR_SEP = '/';
 
         private static string m_fullAppPath;
@@ -30,7 +34,7 @@ namespace VALVAVAN.ERG.Logic.Util
                     // remove application name, to leave just the application path
                     m_fullAppPath = Path.GetDirectoryName(m_fullAppPath);
 
-                    m_fullAppPath = m_fullAppPath.Replace(URI_PREFIX, string.Empty);
+                    m_fullAppPath = m_fullAppPath.Replace(URI_PREFIX, string.Empty).Replace(ALT_URI_PREFIX, string.Empty);
                 }
                 return m_fullAppPath;
             }

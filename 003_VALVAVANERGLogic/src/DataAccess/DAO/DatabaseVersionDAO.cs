@@ -5,7 +5,6 @@ using log4net;
 using VALVAVAN.ERG.Logic.DataAccess.Data;
 using VALVAVAN.ERG.Logic.DataAccess.Util;
 using VALVAVAN.ERG.Logic.Util;
-using VALVAVAN.ERG.Logic.Constants.DAO;
 
 
 namespace VALVAVAN.ERG.Logic.DataAccess.DAO

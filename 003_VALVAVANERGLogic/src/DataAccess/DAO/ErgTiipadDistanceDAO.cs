@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using System.Data;
 using VALVAVAN.ERG.Logic.DataAccess.Data;
 using VALVAVAN.ERG.Logic.DataAccess.Util;
-using VALVAVAN.ERG.Logic.Util.UFLocale;
+using static VALVAVAN.ERG.Logic.Util.UFLocale;
 
 #endregion
 

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Text;
 using VALVAVAN.ERG.Logic.Util;
 using System.Xml.Serialization;
-using VALVAVAN.ERG.Logic.DataAccess.Application;
 using VALVAVAN.ERG.Logic.DataAccess.DAO;
 using VALVAVAN.ERG.Logic.DataAccess.Util;
 using System.Xml;

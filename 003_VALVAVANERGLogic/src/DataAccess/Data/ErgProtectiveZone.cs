@@ -718,10 +718,10 @@ namespace VALVAVAN.ERG.Logic.DataAccess.Data
       this.mWhereSpilled = WhereSpilled.land;
 
       // HasFireDistances reads the current distance. In a new zone that distance is null, giving
-      // DontDisplayFireDistanceIntroduction. During RefreshMappable it is still the distance from
+      // hide. During RefreshMappable it is still the distance from
       // before the new mappable.
-      this.mFireDistanceDisplayOption = this.HasFireDistances ? FireDistanceDisplayOptions.UseWorstCaseFireDistance
-        : FireDistanceDisplayOptions.DontDisplayFireDistanceIntroduction;
+      this.mFireDistanceDisplayOption = this.HasFireDistances ? FireDistanceDisplayOptions.show
+        : FireDistanceDisplayOptions.hide;
 
       this.mHideLabels = false;
       this.locale = locale;

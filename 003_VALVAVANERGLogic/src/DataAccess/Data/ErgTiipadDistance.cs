@@ -1,5 +1,4 @@
 using VALVAVAN.ERG.Logic.DataAccess.DAO;
-using VALVAVAN.ERG.Logic.Query;
 using static VALVAVAN.ERG.Logic.Util.UFLocale;
 using System.Collections.Generic;
 using EqualityComparer = System.Collections.Generic.IEqualityComparer<VALVAVAN.ERG.Logic.DataAccess.Data.ErgTiipadDistance>;
@@ -47,7 +46,7 @@ namespace VALVAVAN.ERG.Logic.DataAccess.Data
                     // never looked up again.
                     mMetricDistances = UnitSystem == UnitSystem.Metric
                                                    ? this
-                                                   : ErgTiipadDistanceDAO.FindUnique(mMaterial, IsWaterReactive ? WhereSpilled.Water : WhereSpilled.NotWater, UnitSystem.Metric);
+                                                   : ErgTiipadDistanceDAO.FindUnique(mMaterial, IsWaterReactive ? WhereSpilled.water : WhereSpilled.land, UnitSystem.Metric);
                 }
                 return mMetricDistances;
             }

@@ -18,7 +18,7 @@ namespace VALVAVAN.ERG.Logic.DataAccess.Data
             // The formatter is built with the preferred locale on every construction, so the three
             // strings reflect the locale at construction time and are not refreshed if the locale
             // changes later.
-            var presenter = new TiipadDistanceFormatter(Logic.Util.UFLocale.Locale.preferred);
+            var presenter = new TiipadDistanceFormatter(Logic.Util.UFLocale.preferred);
             this.Isolation = presenter.isolationDistance(tiipad, spillSize);
             this.ProtectiveDistanceDay = presenter.protectionDistance(tiipad, TimeOfDay.day, spillSize);
             // Day and night use the same spill size; only the time of day differs between these

@@ -1,5 +1,5 @@
 using System;
-using VALVAVAN.ERG.Logic.Util.UFLocale;
+using static VALVAVAN.ERG.Logic.Util.UFLocale;
 
 namespace VALVAVAN.ERG.Logic.DataAccess.Data
 {

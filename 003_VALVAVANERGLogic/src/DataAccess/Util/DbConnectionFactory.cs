@@ -70,7 +70,7 @@ namespace VALVAVAN.ERG.Logic.DataAccess.Util {
                     string back  = connectionString.Substring(index+DATASOURCE_TAG.Length);
 
                     // Rebuild the connection string.
-                    connectionString = front + appPath + "\\" + back;
+                    connectionString = front + appPath + System.IO.Path.DirectorySeparatorChar + back;
                 }
                 
                 // The database is currently read-only, but still requires a password.

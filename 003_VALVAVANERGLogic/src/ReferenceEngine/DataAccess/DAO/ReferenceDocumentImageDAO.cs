@@ -5,7 +5,7 @@ using System.Text;
 using VALVAVAN.ERG.Logic.DataAccess.Util;
 using VALVAVAN.ERG.Logic.ReferenceEngine.DataAccess.Data;
 using System.Data;
-using VALVAVAN.ERG.Logic.Util.UFLocale;
+using static VALVAVAN.ERG.Logic.Util.UFLocale;
 
 namespace VALVAVAN.ERG.Logic.ReferenceEngine.DataAccess.DAO {
 	/// <summary>

@@ -1,5 +1,5 @@
 using VALVAVAN.ERG.Logic.ReferenceEngine.DataAccess.DAO;
-using VALVAVAN.ERG.Logic.Util.UFLocale;
+using static VALVAVAN.ERG.Logic.Util.UFLocale;
 
 namespace VALVAVAN.ERG.Logic.ReferenceEngine.DataAccess.Data {
 	/// <summary>

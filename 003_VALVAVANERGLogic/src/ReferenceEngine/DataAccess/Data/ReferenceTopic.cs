@@ -4,7 +4,7 @@ using System.Runtime.Serialization;
 using System.Xml.Serialization;
 using VALVAVAN.ERG.Logic.ReferenceEngine.DataAccess.DAO;
 using log4net;
-using VALVAVAN.ERG.Logic.Util.UFLocale;
+using static VALVAVAN.ERG.Logic.Util.UFLocale;
 
 namespace VALVAVAN.ERG.Logic.ReferenceEngine.DataAccess.Data {
 	/// <summary>

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Runtime.Serialization;
 using VALVAVAN.ERG.Logic.ReferenceEngine.DataAccess.DAO;
 using log4net;
-using VALVAVAN.ERG.Logic.Util.UFLocale;
+using static VALVAVAN.ERG.Logic.Util.UFLocale;
 
 namespace VALVAVAN.ERG.Logic.ReferenceEngine.DataAccess.Data {
 	/// <summary>
