@@ -9,20 +9,23 @@ using Xunit;
 namespace VALVAVAN.ERG.Tests
 {
     /// <summary>
-    /// Sets the thread's UI culture, which the logic reads as the preferred locale, until disposed.
+    /// Sets the thread's cultures until disposed: the UI culture is the logic's preferred locale and
+    /// the culture formats its numbers.
     /// </summary>
-    public sealed class UiCulture : IDisposable
+    public sealed class Cultures : IDisposable
     {
-        private readonly CultureInfo previous = Thread.CurrentThread.CurrentUICulture;
+        private readonly CultureInfo previous = Thread.CurrentThread.CurrentCulture;
+        private readonly CultureInfo previousUi = Thread.CurrentThread.CurrentUICulture;
 
-        public UiCulture(string name)
+        public Cultures(string name)
         {
-            Thread.CurrentThread.CurrentUICulture = new CultureInfo(name);
+            Thread.CurrentThread.CurrentCulture = Thread.CurrentThread.CurrentUICulture = new CultureInfo(name);
         }
 
         public void Dispose()
         {
-            Thread.CurrentThread.CurrentUICulture = previous;
+            Thread.CurrentThread.CurrentCulture = previous;
+            Thread.CurrentThread.CurrentUICulture = previousUi;
         }
     }
 }

@@ -34,9 +34,9 @@ namespace VALVAVAN.ERG.Logic.DataAccess.DAO {
                     "                INNER JOIN {35}\r\n" +
                     "                    ON {36}.{37} = {38}.{39}\r\n" +
                     "                INNER JOIN {40}\r\n" +
-                    "                    ON {41}.{42} = {43}.{44}\r\n" +
-                    "                INNER JOIN {45}\r\n" +
-                    "                    ON {46}.{47} = {48}.{49}",
+                    "                    ON {42}.{43} = {44}.{45}\r\n" +
+                    "                INNER JOIN {46}\r\n" +
+                    "                    ON {48}.{49} = {50}.{51}",
                 Table3MaterialKeyTable.TABLE_NAME, Table3MaterialKeyTable.MATERIAL_ID,
                 Table3Table.TABLE_NAME, Table3Table.CONTAINER_TYPE_ID,
                 ContainerTypeTable.TABLE, ContainerTypeTable.CONTAINER_TYPE,

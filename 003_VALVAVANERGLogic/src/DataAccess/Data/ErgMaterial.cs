@@ -484,6 +484,12 @@ namespace VALVAVAN.ERG.Logic.DataAccess.Data
                 catch (Exception ex)
                 {
                     logger.Error("Error upgrading legacy material to new serialization scheme", ex);
+                    // Moves past the element that failed, so a reader of several materials goes on
+                    // with the next one.
+                    if (reader.IsStartElement(returnValue.GetType().Name))
+                    {
+                        reader.Skip();
+                    }
                 }
             }
             else
