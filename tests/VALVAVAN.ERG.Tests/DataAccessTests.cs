@@ -79,10 +79,10 @@ namespace VALVAVAN.ERG.Tests
         public void GuidePagesAreListedWithTheirHazardHeaders()
         {
             var pages = ErgGuidePage.AllGuidePages;
-            Assert.Equal(new[] { 111, 124, 125, 128, 137, 150 }, pages.Select(p => p.GuidePageNumber));
-            Assert.Equal("128 - FLAMMABLE LIQUIDS (WATER-IMMISCIBLE)", pages[3].ToString());
-            Assert.True(pages[5].IntentionallyLeftBlank);
-            Assert.Equal("GAZ - CORROSIFS", GuidePageDAO.FindAll(UFLocale.Locale.fr)[2].HazardHeader);
+            Assert.Equal(new[] { 111, 112, 124, 125, 128, 137, 150 }, pages.Select(p => p.GuidePageNumber));
+            Assert.Equal("128 - FLAMMABLE LIQUIDS (WATER-IMMISCIBLE)", pages[4].ToString());
+            Assert.True(pages[6].IntentionallyLeftBlank);
+            Assert.Equal("GAZ - CORROSIFS", GuidePageDAO.FindAll(UFLocale.Locale.fr)[3].HazardHeader);
         }
 
         [Fact]

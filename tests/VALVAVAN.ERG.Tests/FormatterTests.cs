@@ -105,7 +105,7 @@ namespace VALVAVAN.ERG.Tests
                 Assert.Equal("ISOLATE in all directions for at least 50 m.", GuidePageDataFormatter.FormatGuideDistanceLabel("50 m", null, true));
                 Assert.Equal("ISOLATE in all directions for at least 50 m and CONSIDER EVACUATION for 1 km downwind.",
                     GuidePageDataFormatter.FormatGuideDistanceLabel("50 m", "1 km", true));
-                Assert.EndsWith("for 1 km in all downwind directions<sup>*</sup>.", GuidePageDataFormatter.FormatGuideDistanceLabel("50 m", "1 km", false));
+                Assert.EndsWith("for 1 km in all directions<sup>*</sup>.", GuidePageDataFormatter.FormatGuideDistanceLabel("50 m", "1 km", false));
             }
         }
     }

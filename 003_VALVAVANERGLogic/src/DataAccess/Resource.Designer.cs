@@ -93,7 +93,7 @@ namespace VALVAVAN.ERG.Logic.DataAccess {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to in all downwind directions&lt;sup&gt;*&lt;/sup&gt;.
+        ///   Looks up a localized string similar to in all directions&lt;sup&gt;*&lt;/sup&gt;.
         /// </summary>
         public static string GuidePageDistanceSuffixAllDirections {
             get {
