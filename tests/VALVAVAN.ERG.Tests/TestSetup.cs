@@ -9,14 +9,13 @@ using Xunit;
 namespace VALVAVAN.ERG.Tests
 {
     /// <summary>
-    /// Sets the thread's cultures until disposed: the UI culture is the logic's preferred locale and
-    /// the culture formats its numbers.
+    /// Sets the thread's cultures, then US English again when disposed: the UI culture is the
+    /// logic's preferred locale and the culture formats its numbers. The preferred locale is read
+    /// once more on disposal, as a later test may run on a thread of no supported language, which
+    /// keeps the last locale read.
     /// </summary>
     public sealed class Cultures : IDisposable
     {
-        private readonly CultureInfo previous = Thread.CurrentThread.CurrentCulture;
-        private readonly CultureInfo previousUi = Thread.CurrentThread.CurrentUICulture;
-
         public Cultures(string name)
         {
             Thread.CurrentThread.CurrentCulture = Thread.CurrentThread.CurrentUICulture = new CultureInfo(name);
@@ -24,8 +23,8 @@ namespace VALVAVAN.ERG.Tests
 
         public void Dispose()
         {
-            Thread.CurrentThread.CurrentCulture = previous;
-            Thread.CurrentThread.CurrentUICulture = previousUi;
+            Thread.CurrentThread.CurrentCulture = Thread.CurrentThread.CurrentUICulture = new CultureInfo("en-US");
+            Assert.Equal(VALVAVAN.ERG.Logic.Util.UFLocale.Locale.en, VALVAVAN.ERG.Logic.Util.UFLocale.preferred);
         }
     }
 }

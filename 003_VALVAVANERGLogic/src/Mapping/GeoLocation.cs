@@ -21,8 +21,13 @@ namespace VALVAVAN.ERG.Logic.Mapping {
         /// declared further down. {0} is the escaped address, as a path segment, and {1} is the
         /// escaped culture name; o=xml asks for an XML reply.
         /// </summary>
-        private static string GEOCODE_REQUEST = "http://dev.virtualearth.net/REST/v1/Locations/{0}?"
+        private static string GEOCODE_REQUEST = GEOCODE_HOST + "/REST/v1/Locations/{0}?"
                 + "o=xml&key=" + BING_MAPS_CREDENTIALS + "&c={1}";
+        /// <summary>
+        /// The service's own host, which the "WebServices URI" setting replaces when config.xml
+        /// sets it.
+        /// </summary>
+        private const string GEOCODE_HOST = "http://dev.virtualearth.net";
         private static string MICROSOFT_GEOLOCATION_SCHEMA = "http://schemas.microsoft.com/search/local/ws/rest/v1";
         private static string REST_SCHEMA_PREFIX = "rest";
         private static string LOCATION_NODE = "//" + REST_SCHEMA_PREFIX + ":Location";
@@ -222,8 +227,9 @@ namespace VALVAVAN.ERG.Logic.Mapping {
         }
 
         private static XmlDocument Geocode(string addressQuery) {
+            string webServicesUri = ConfigurationSettings.GetSetting(ConfigurationSettings.SETTINGNAME_WEB_URI);
             return GetXmlResponse(string.Format(
-                GEOCODE_REQUEST,
+                webServicesUri == null ? GEOCODE_REQUEST : GEOCODE_REQUEST.Replace(GEOCODE_HOST, webServicesUri.TrimEnd('/')),
                 Uri.EscapeDataString(addressQuery),
                 Uri.EscapeDataString(UFLocale.asCultureInfo(UFLocale.preferred, null).Name)));
         }
