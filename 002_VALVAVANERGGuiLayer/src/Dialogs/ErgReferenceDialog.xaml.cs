@@ -18,7 +18,7 @@ namespace VALVAVAN.ERG.GuiLayer.Dialogs
 		{
 			InitializeComponent();
 			// The viewer is set to the Erg topic type before any document is shown.
-			mReferenceViewer.TopicType = ReferenceFactory.Instance.CreateTopicType(ReferenceTopicTypeTag.Erg);
+			mReferenceViewer.TopicType = ReferenceFactory.Instance.CreateTopicType(ReferenceTopicTypeTag.ERG);
 		}
 
         private void Window_Loaded(object sender, RoutedEventArgs e)

@@ -34,7 +34,7 @@ namespace VALVAVAN.ERG.GuiLayer.Dialogs
         {
             // Only the section is hidden. The stored unit system is left as it is, so French users
             // keep whatever value was saved before.
-            if (UFLocale.preferred == UFLocale.Locale.FR)
+            if (UFLocale.preferred == UFLocale.Locale.fr)
             {
                 // Don't allow the UI to modify the unit system.
                 this.unitSystemSection.Visibility = Visibility.Collapsed;
@@ -81,15 +81,15 @@ namespace VALVAVAN.ERG.GuiLayer.Dialogs
             UFLocale.Locale language = ErgProperties.ErgSettings.Language;
             if (sender == this.englishLanguageRadioButton)
             {
-                language = UFLocale.Locale.EN;
+                language = UFLocale.Locale.en;
             }
             else if (sender == this.frenchLanguageRadioButton)
             {
-                language = UFLocale.Locale.FR;
+                language = UFLocale.Locale.fr;
             }
             else if (sender == this.spanishLanguageRadioButton)
             {
-                language = UFLocale.Locale.ES;
+                language = UFLocale.Locale.es;
             }
 
             // Clicking the language that is already active does nothing and shows no prompt.
@@ -154,9 +154,9 @@ namespace VALVAVAN.ERG.GuiLayer.Dialogs
         /// </summary>
         private void UpdateLanguageRadioButtons()
         {
-            this.englishLanguageRadioButton.IsChecked = ErgProperties.ErgSettings.Language == UFLocale.Locale.EN;
-            this.frenchLanguageRadioButton.IsChecked = ErgProperties.ErgSettings.Language == UFLocale.Locale.FR;
-            this.spanishLanguageRadioButton.IsChecked = ErgProperties.ErgSettings.Language == UFLocale.Locale.ES;
+            this.englishLanguageRadioButton.IsChecked = ErgProperties.ErgSettings.Language == UFLocale.Locale.en;
+            this.frenchLanguageRadioButton.IsChecked = ErgProperties.ErgSettings.Language == UFLocale.Locale.fr;
+            this.spanishLanguageRadioButton.IsChecked = ErgProperties.ErgSettings.Language == UFLocale.Locale.es;
         }
     }
 }

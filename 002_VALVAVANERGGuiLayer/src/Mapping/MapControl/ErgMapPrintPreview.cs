@@ -1,6 +1,4 @@
 using VALVAVAN.ERG.Logic.Formatters;
-using VALVAVAN.ERG.Logic.Geometry;
-using VALVAVAN.ERG.Logic.Uploading;
 using System;
 using System.Collections.Generic;
 using System.Security.Permissions;

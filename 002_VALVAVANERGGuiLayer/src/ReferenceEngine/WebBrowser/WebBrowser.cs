@@ -1,12 +1,7 @@
 using System;
 using System.Diagnostics;
 using VALVAVAN.ERG.GuiLayer.Management;
-using VALVAVAN.ERG.GuiLayer.ReferenceEngine.SearchEngine;
 using VALVAVAN.ERG.Logic;
-using VALVAVAN.ERG.Logic.Domains;
-using VALVAVAN.ERG.Logic.Domains.InformationObject;
-using VALVAVAN.ERG.Data.QueryResult;
-using VALVAVAN.ERG.Data.QueryParams;
 using VALVAVAN.ERG.Logic.Formatters;
 using VALVAVAN.ERG.GuiLayer.Management.Entities.HyperLink;
 using System.Windows;

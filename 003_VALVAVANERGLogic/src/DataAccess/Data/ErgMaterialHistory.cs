@@ -62,6 +62,8 @@ namespace VALVAVAN.ERG.Logic.DataAccess.Data
                             logger.Error("Skipped addition of material to the history", ex);
                         }
                     }
+                    // Leaves the reader after the history, where what follows it is read.
+                    reader.ReadEndElement();
                 }
             }
             catch (Exception ex)
