@@ -1,7 +1,8 @@
 // Stand-in for the COM interop of the Windows HTML engine behind the WPF WebBrowser control
 // (namespace mshtml), which no package registry serves. It declares only what the GUI library's
 // WebBrowser uses, so that the library compiles; it does no work and is not the engine's
-// interface: on Windows, the engine's own interop assembly takes its place.
+// interface: on Windows the build references the engine's own interop assembly, Microsoft.mshtml,
+// in its place.
 using System.Collections;
 
 namespace mshtml

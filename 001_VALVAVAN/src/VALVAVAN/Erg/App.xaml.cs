@@ -12,6 +12,7 @@ using VALVAVAN.ERG.GuiLayer.Util;
 
 using VALVAVAN.ERG.Logic.Util;
 using VALVAVAN.ERG.Logic.Share;
+using VALVAVAN.ERG.Logic.DataAccess.Util;
 
 namespace VALVAVAN.Erg
 {
@@ -90,9 +91,9 @@ namespace VALVAVAN.Erg
                 sLogger.Debug("Environment.OSVersion = " + Environment.OSVersion);
                 sLogger.Debug("Environment.Version = " + Environment.Version);
             }
-            catch (LogicDataException exception)
+            catch (DataAccessException exception)
             {
-                // Only LogicDataException is wrapped here, and other exceptions pass through
+                // Only DataAccessException is wrapped here, and other exceptions pass through
                 // unchanged.
                 throw new Exception("ERG 2020 for Windows was unable to initialize the database.", exception);
             }
