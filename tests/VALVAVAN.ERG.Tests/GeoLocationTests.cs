@@ -115,6 +115,11 @@ namespace VALVAVAN.ERG.Tests
                 Assert.Equal(45.5, typed.ParsedLatitude);
                 Assert.Equal(-73.25, typed.ParsedLongitude);
                 Assert.Equal(1.5, new GeoLocation { Latitude = "1.5" }.ParsedLatitude);
+
+                var parsed = new GeoLocation { ParsedLatitude = 38.5, ParsedLongitude = -77.25 };
+                Assert.Equal(38.5, parsed.ParsedLatitude);
+                Assert.Equal(-77.25, parsed.ParsedLongitude);
+                Assert.False(parsed.UseAddress);
             }
         }
 

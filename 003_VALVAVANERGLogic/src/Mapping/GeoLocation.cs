@@ -116,8 +116,9 @@ namespace VALVAVAN.ERG.Logic.Mapping {
             set {
                 mParsedLatitude = value;
                 // This goes through the Latitude setter, so the value is checked against the mode
-                // UseAddress holds at that moment. The mode is switched only afterwards.
-                this.Latitude = mParsedLatitude.ToString();//invoke Latitude setter
+                // UseAddress holds at that moment, and written in the culture that mode reads. The
+                // mode is switched only afterwards.
+                this.Latitude = mParsedLatitude.ToString(this.UseAddress ? NumberFormatInfo.InvariantInfo : NumberFormatInfo.CurrentInfo);//invoke Latitude setter
                 this.UseAddress = false;
             }
         }
@@ -130,7 +131,7 @@ namespace VALVAVAN.ERG.Logic.Mapping {
             get { return mParsedLongitude; }
             set {
                 mParsedLongitude = value;
-                this.Longitude = mParsedLongitude.ToString();//invoke Longitude setter
+                this.Longitude = mParsedLongitude.ToString(this.UseAddress ? NumberFormatInfo.InvariantInfo : NumberFormatInfo.CurrentInfo);//invoke Longitude setter
                 this.UseAddress = false;
             }
         }
