@@ -8,7 +8,7 @@ namespace VALVAVAN.ERG.Logic.Share {
 
         protected override string PATH { get { return "guide"; } }
 
-        const string GUIDE_NUMBER = "number";
+        public const string GUIDE_NUMBER = "number";
 
         public Uri buildUri(ErgGuidePage guidePage) {
             var builder = uriBuilder;

@@ -6,8 +6,8 @@ namespace VALVAVAN.ERG.Logic.Share {
     using Logic.ReferenceEngine.DataAccess;
 
     public abstract class ProtectiveDistanceMapLinkHandler : AbstractLinkHandler {
-        protected const string MATERIAL_UN = "materialUn";
-        protected const string MATERIAL_NAME = "materialName";
+        public const string MATERIAL_UN = "materialUn";
+        public const string MATERIAL_NAME = "materialName";
         protected const string LATITUDE = "lat";
         protected const string LONGITUDE = "lon";
         protected const string WIND_DIRECTION = "windDir";

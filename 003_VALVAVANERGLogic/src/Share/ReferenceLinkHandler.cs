@@ -8,8 +8,8 @@ namespace VALVAVAN.ERG.Logic.Share {
     public class ReferenceLinkHandler : AbstractLinkHandler {
         protected override string PATH { get { return "ref"; } }
 
-        const string REFERENCE_TOPIC_OID = "topic";
-        const string REFERENCE_DOCUMENT_OID = "doc";
+        public const string REFERENCE_TOPIC_OID = "topic";
+        public const string REFERENCE_DOCUMENT_OID = "doc";
 
         public Uri buildUri(ReferenceTopic topic) {
             // A topic without an Oid falls back to its document's link.

@@ -17,12 +17,6 @@ namespace VALVAVAN.ERG.GuiLayer.ReferenceEngine.Controls
     /// </summary>
     public partial class ReferenceViewer : UserControl, WebBrowserDelegate
     {
-        /// <summary>
-        /// The query items of a reference link, as ReferenceLinkHandler writes them.
-        /// </summary>
-        private const string TOPIC_ITEM = "topic";
-        private const string DOCUMENT_ITEM = "doc";
-
         private ReferenceTopicType mTopicType;
         private WebBrowserEventHandler mLinkIntercepter;
 
@@ -87,13 +81,13 @@ namespace VALVAVAN.ERG.GuiLayer.ReferenceEngine.Controls
                     return false;
                 }
                 var query = HttpUtility.ParseQueryString(uri.Query);
-                ReferenceTopic topic = query[TOPIC_ITEM] == null ? null : ReferenceTopicDAO.RetrieveByOid(query[TOPIC_ITEM]);
+                ReferenceTopic topic = query[ReferenceLinkHandler.REFERENCE_TOPIC_OID] == null ? null : ReferenceTopicDAO.RetrieveByOid(query[ReferenceLinkHandler.REFERENCE_TOPIC_OID]);
                 if (topic != null)
                 {
                     mediator.ShowReferenceTopic(topic);
                     return true;
                 }
-                ReferenceDocument document = query[DOCUMENT_ITEM] == null ? null : ReferenceFactory.Instance.findDocument(query[DOCUMENT_ITEM]);
+                ReferenceDocument document = query[ReferenceLinkHandler.REFERENCE_DOCUMENT_OID] == null ? null : ReferenceFactory.Instance.findDocument(query[ReferenceLinkHandler.REFERENCE_DOCUMENT_OID]);
                 if (document != null)
                 {
                     mediator.ShowReferenceDocument(document);
