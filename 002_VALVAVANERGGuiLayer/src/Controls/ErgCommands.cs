@@ -112,32 +112,32 @@ namespace VALVAVAN.ERG.GuiLayer.Controls {
         /// the command by name from XAML; two commands with the same owner must not share a name.
         /// </summary>
         static ErgCommands() {
-            Share = new RoutedUICommand(SHARE_NAME, SHARE_TEXT, typeof(ErgCommands));
-            ExportKml = new RoutedUICommand(KML_NAME, KML_TEXT, typeof(ErgCommands));
-            PrintContent = new RoutedUICommand(PRINT_NAME, PRINT_TEXT, typeof(ErgCommands));
-            ShowNotifications = new RoutedUICommand(NOTIFY_NAME, NOTIFY_TEXT, typeof(ErgCommands));
+            Share = new RoutedUICommand(SHARE_TEXT, SHARE_NAME, typeof(ErgCommands));
+            ExportKml = new RoutedUICommand(KML_TEXT, KML_NAME, typeof(ErgCommands));
+            PrintContent = new RoutedUICommand(PRINT_TEXT, PRINT_NAME, typeof(ErgCommands));
+            ShowNotifications = new RoutedUICommand(NOTIFY_TEXT, NOTIFY_NAME, typeof(ErgCommands));
             // Construction order matters only for readability; nothing here depends on another
             // command existing first.
-            ResetMaterialHistory = new RoutedUICommand(RESET_MAT_HISTORY_NAME, RESET_MAT_HISTORY_TEXT, typeof(ErgCommands));
+            ResetMaterialHistory = new RoutedUICommand(RESET_MAT_HISTORY_TEXT, RESET_MAT_HISTORY_NAME, typeof(ErgCommands));
 
-            NewTab = new RoutedUICommand(NEW_TAB_NAME, NEW_TAB_TEXT, typeof(ErgCommands));
-            CloseTab = new RoutedUICommand(CLOSE_TAB_NAME, CLOSE_TAB_TEXT, typeof(ErgCommands));
-            CloseOtherTabs = new RoutedUICommand(CLOSE_OTHER_TABS_NAME, CLOSE_OTHER_TABS_TEXT, typeof(ErgCommands));
-            TileHor = new RoutedUICommand(TILE_HOR_NAME, TILE_HOR_TEXT, typeof(ErgCommands));
-            TileVert = new RoutedUICommand(TILE_VERT_NAME, TILE_VERT_TEXT, typeof(ErgCommands));
-            FlattenTabs = new RoutedUICommand(FLATTEN_TABS_NAME, FLATTEN_TABS_TEXT, typeof(ErgCommands));
-            ResetTabs = new RoutedUICommand(RESET_TABS_NAME, RESET_TABS_TEXT, typeof(ErgCommands));
+            NewTab = new RoutedUICommand(NEW_TAB_TEXT, NEW_TAB_NAME, typeof(ErgCommands));
+            CloseTab = new RoutedUICommand(CLOSE_TAB_TEXT, CLOSE_TAB_NAME, typeof(ErgCommands));
+            CloseOtherTabs = new RoutedUICommand(CLOSE_OTHER_TABS_TEXT, CLOSE_OTHER_TABS_NAME, typeof(ErgCommands));
+            TileHor = new RoutedUICommand(TILE_HOR_TEXT, TILE_HOR_NAME, typeof(ErgCommands));
+            TileVert = new RoutedUICommand(TILE_VERT_TEXT, TILE_VERT_NAME, typeof(ErgCommands));
+            FlattenTabs = new RoutedUICommand(FLATTEN_TABS_TEXT, FLATTEN_TABS_NAME, typeof(ErgCommands));
+            ResetTabs = new RoutedUICommand(RESET_TABS_TEXT, RESET_TABS_NAME, typeof(ErgCommands));
 
-            SearchId = new RoutedUICommand(SEARCH_ID_NAME, SEARCH_ID_TEXT, typeof(ErgCommands));
-            SearchPlacard = new RoutedUICommand(SEARCH_PLACARD_NAME, SEARCH_PLACARD_TEXT, typeof(ErgCommands));
-            SearchRailCar = new RoutedUICommand(SEARCH_RAIL_CAR_NAME, SEARCH_RAIL_CAR_TEXT, typeof(ErgCommands));
-            SearchRoadTrailer = new RoutedUICommand(SEARCH_ROAD_TRAILER_NAME, SEARCH_ROAD_TRAILER_TEXT, typeof(ErgCommands));
+            SearchId = new RoutedUICommand(SEARCH_ID_TEXT, SEARCH_ID_NAME, typeof(ErgCommands));
+            SearchPlacard = new RoutedUICommand(SEARCH_PLACARD_TEXT, SEARCH_PLACARD_NAME, typeof(ErgCommands));
+            SearchRailCar = new RoutedUICommand(SEARCH_RAIL_CAR_TEXT, SEARCH_RAIL_CAR_NAME, typeof(ErgCommands));
+            SearchRoadTrailer = new RoutedUICommand(SEARCH_ROAD_TRAILER_TEXT, SEARCH_ROAD_TRAILER_NAME, typeof(ErgCommands));
 
-            BrowseGuide = new RoutedUICommand(BROWSE_GUIDE_NAME, BROWSE_GUIDE_TEXT, typeof(ErgCommands));
-            BrowseRef = new RoutedUICommand(BROWSE_REF_NAME, BROWSE_REF_TEXT, typeof(ErgCommands));
+            BrowseGuide = new RoutedUICommand(BROWSE_GUIDE_TEXT, BROWSE_GUIDE_NAME, typeof(ErgCommands));
+            BrowseRef = new RoutedUICommand(BROWSE_REF_TEXT, BROWSE_REF_NAME, typeof(ErgCommands));
 
-            UpdateCheck = new RoutedUICommand(UPDATE_NAME, UPDATE_TEXT, typeof(ErgCommands));
-            About = new RoutedUICommand(ABOUT_NAME, ABOUT_TEXT, typeof(ErgCommands));
+            UpdateCheck = new RoutedUICommand(UPDATE_TEXT, UPDATE_NAME, typeof(ErgCommands));
+            About = new RoutedUICommand(ABOUT_TEXT, ABOUT_NAME, typeof(ErgCommands));
         }
     }
 }
