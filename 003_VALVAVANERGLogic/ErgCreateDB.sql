@@ -311,7 +311,11 @@ INSERT INTO units_locale (units_id, locale_id, abbr, singular_form, plural_form,
     (1, 2, 'pi', 'pied', 'pieds', 'pieds'),
     (2, 2, 'mi', 'mille', 'milles', 'milles'),
     (3, 2, 'm', 'mètre', 'mètres', 'mètres'),
-    (4, 2, 'km', 'kilomètre', 'kilomètres', 'kilomètres');
+    (4, 2, 'km', 'kilomètre', 'kilomètres', 'kilomètres'),
+    (1, 3, 'pie', 'pie', 'pies', 'pies'),
+    (2, 3, 'mi', 'milla', 'millas', 'millas'),
+    (3, 3, 'm', 'metro', 'metros', 'metros'),
+    (4, 3, 'km', 'kilómetro', 'kilómetros', 'kilómetros');
 
 INSERT INTO erg_sentence (erg_sentence_id, value, code, major_section, subsection) VALUES
     (1, 'GUIDE 111', 1, NULL, NULL),
@@ -363,7 +367,32 @@ INSERT INTO erg_sentence (erg_sentence_id, value, code, major_section, subsectio
     (47, 'SANTÉ', 3, 1, NULL),
     (48, 'TOXIQUE; l''inhalation ou le contact avec les vapeurs ou la matière peut causer des blessures graves.', 4, 1, NULL),
     (49, 'THIS PAGE INTENTIONALLY LEFT BLANK', 1, NULL, NULL),
-    (50, 'PAGE LAISSÉE EN BLANC INTENTIONNELLEMENT', 1, NULL, NULL);
+    (50, 'PAGE LAISSÉE EN BLANC INTENTIONNELLEMENT', 1, NULL, NULL),
+    (51, 'GUÍA 111', 1, NULL, NULL),
+    (52, 'CARGA MIXTA/CARGA NO IDENTIFICADA', 2, NULL, NULL),
+    (53, 'PELIGROS POTENCIALES', 3, 1, NULL),
+    (54, 'Puede explotar por calor, golpe, fricción o contaminación.', 4, 1, NULL),
+    (55, 'GUÍA 112', 1, NULL, NULL),
+    (56, 'EXPLOSIVOS - DIVISIÓN 1.1, 1.2, 1.3 O 1.5', 2, NULL, NULL),
+    (57, 'PELIGROS POTENCIALES', 3, 1, NULL),
+    (58, 'PUEDE EXPLOTAR Y LANZAR FRAGMENTOS A 1600 METROS (1 MILLA) O MÁS SI EL FUEGO ALCANZA LA CARGA.', 4, 1, NULL),
+    (59, 'GUÍA 124', 1, NULL, NULL),
+    (60, 'GASES - TÓXICOS Y/O CORROSIVOS - OXIDANTES', 2, NULL, NULL),
+    (61, 'SEGURIDAD PÚBLICA', 3, 1, NULL),
+    (62, 'Mantener alejado al personal no autorizado.', 4, 1, NULL),
+    (63, 'GUÍA 125', 1, NULL, NULL),
+    (64, 'GASES - CORROSIVOS', 2, NULL, NULL),
+    (65, 'SEGURIDAD PÚBLICA', 3, 1, NULL),
+    (66, 'Mantenerse del lado de donde viene el viento, en terreno alto y/o aguas arriba.', 4, 1, NULL),
+    (67, 'GUÍA 128', 1, NULL, NULL),
+    (68, 'LÍQUIDOS INFLAMABLES (NO MISCIBLES CON AGUA)', 2, NULL, NULL),
+    (69, 'INCENDIO O EXPLOSIÓN', 3, 1, NULL),
+    (70, 'ALTAMENTE INFLAMABLE: Se enciende fácilmente por calor, chispas o llamas.', 4, 1, NULL),
+    (71, 'GUÍA 137', 1, NULL, NULL),
+    (72, 'SUSTANCIAS - REACTIVAS CON EL AGUA - CORROSIVAS', 2, NULL, NULL),
+    (73, 'SALUD', 3, 1, NULL),
+    (74, 'TÓXICO; la inhalación o el contacto con los vapores o la sustancia puede causar lesiones graves.', 4, 1, NULL),
+    (75, 'PÁGINA DEJADA EN BLANCO INTENCIONALMENTE', 1, NULL, NULL);
 
 INSERT INTO erg_guide_page (erg_guide_page_id, erg_sentence_id, display_order, page, locale_id) VALUES
     (1, 1, 1, 111, 1),
@@ -415,11 +444,37 @@ INSERT INTO erg_guide_page (erg_guide_page_id, erg_sentence_id, display_order, p
     (47, 47, 3, 137, 2),
     (48, 48, 4, 137, 2),
     (49, 49, 1, 150, 1),
-    (50, 50, 1, 150, 2);
+    (50, 50, 1, 150, 2),
+    (51, 51, 1, 111, 3),
+    (52, 52, 2, 111, 3),
+    (53, 53, 3, 111, 3),
+    (54, 54, 4, 111, 3),
+    (55, 55, 1, 112, 3),
+    (56, 56, 2, 112, 3),
+    (57, 57, 3, 112, 3),
+    (58, 58, 4, 112, 3),
+    (59, 59, 1, 124, 3),
+    (60, 60, 2, 124, 3),
+    (61, 61, 3, 124, 3),
+    (62, 62, 4, 124, 3),
+    (63, 63, 1, 125, 3),
+    (64, 64, 2, 125, 3),
+    (65, 65, 3, 125, 3),
+    (66, 66, 4, 125, 3),
+    (67, 67, 1, 128, 3),
+    (68, 68, 2, 128, 3),
+    (69, 69, 3, 128, 3),
+    (70, 70, 4, 128, 3),
+    (71, 71, 1, 137, 3),
+    (72, 72, 2, 137, 3),
+    (73, 73, 3, 137, 3),
+    (74, 74, 4, 137, 3),
+    (75, 75, 1, 150, 3);
 
 INSERT INTO erg_guide_distance_sentence (erg_guide_distance_sentence_id, text, locale_id) VALUES
     (1, 'If a tank, rail car or tank truck is involved in a fire, ISOLATE for <localizedNumber><number><int>800</int><unit>m</unit></number><number><double>0.5</double><unit>mi</unit></number></localizedNumber> in all directions.', 1),
-    (1, 'Si une citerne, un wagon-citerne ou un camion-citerne est impliqué dans un incendie, ISOLER sur <localizedNumber><number><int>800</int><unit>m</unit></number><number><double>0.5</double><unit>mi</unit></number></localizedNumber> dans toutes les directions.', 2);
+    (1, 'Si une citerne, un wagon-citerne ou un camion-citerne est impliqué dans un incendie, ISOLER sur <localizedNumber><number><int>800</int><unit>m</unit></number><number><double>0.5</double><unit>mi</unit></number></localizedNumber> dans toutes les directions.', 2),
+    (1, 'Si un tanque, vagón cisterna o camión cisterna está involucrado en un incendio, AISLAR <localizedNumber><number><int>800</int><unit>m</unit></number><number><double>0.5</double><unit>mi</unit></number></localizedNumber> en todas las direcciones.', 3);
 
 INSERT INTO erg_guide_distance (erg_guide_distance_id, guide_number, iso, iso_solid, iso_units_id, evac, evac_units_id, evac_is_downwind, evac_for_large_spill, fire_iso, fire_iso_units_id, fire_evac, fire_evac_units_id, fire_sentence_id) VALUES
     (1, 111, 100, NULL, 3, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL),
@@ -438,26 +493,36 @@ INSERT INTO erg_guide_distance (erg_guide_distance_id, guide_number, iso, iso_so
 INSERT INTO erg_material (erg_material_id, locale_id, name, search_name, formula, un_number, guide_page, is_water_reactive, is_tih, is_chem_weapon, may_polymerize, has_green_page) VALUES
     (1, 1, 'Gasoline', 'gasoline', NULL, 1203, 128, 0, 0, 0, 0, 0),
     (1, 2, 'Essence', 'essence', NULL, 1203, 128, 0, 0, 0, 0, 0),
+    (1, 3, 'Gasolina', 'gasolina', NULL, 1203, 128, 0, 0, 0, 0, 0),
     (2, 1, 'Motor spirit', 'motorspirit', NULL, 1203, 128, 0, 0, 0, 0, 0),
     (2, 2, 'Carburant pour moteurs automobiles', 'carburantpourmoteursautomobiles', NULL, 1203, 128, 0, 0, 0, 0, 0),
+    (2, 3, 'Combustible para motores', 'combustibleparamotores', NULL, 1203, 128, 0, 0, 0, 0, 0),
     (3, 1, 'Phosphorus trichloride', 'phosphorustrichloride', 'PCl3', 1809, 137, 1, 1, 0, 0, 1),
     (3, 2, 'Trichlorure de phosphore', 'trichloruredephosphore', 'PCl3', 1809, 137, 1, 1, 0, 0, 1),
+    (3, 3, 'Tricloruro de fósforo', 'triclorurodefósforo', 'PCl3', 1809, 137, 1, 1, 0, 0, 1),
     (4, 1, 'Ammonia, anhydrous', 'ammoniaanhydrous', 'NH3', 1005, 125, 0, 1, 0, 0, 1),
     (4, 2, 'Ammoniac anhydre', 'ammoniacanhydre', 'NH3', 1005, 125, 0, 1, 0, 0, 1),
+    (4, 3, 'Amoníaco anhidro', 'amoníacoanhidro', 'NH3', 1005, 125, 0, 1, 0, 0, 1),
     (5, 1, 'Hydrogen chloride, anhydrous', 'hydrogenchlorideanhydrous', 'HCl', 1050, 125, 0, 1, 0, 0, 1),
     (5, 2, 'Chlorure d''hydrogène anhydre', 'chloruredhydrogèneanhydre', 'HCl', 1050, 125, 0, 1, 0, 0, 1),
+    (5, 3, 'Cloruro de hidrógeno anhidro', 'clorurodehidrógenoanhidro', 'HCl', 1050, 125, 0, 1, 0, 0, 1),
     (6, 1, 'Cleaning compound, liquid', 'cleaningcompoundliquid', NULL, 1993, 111, 0, 0, 0, 0, 0),
     (6, 2, 'Composé de nettoyage liquide', 'composédenettoyageliquide', NULL, 1993, 111, 0, 0, 0, 0, 0),
+    (6, 3, 'Compuesto de limpieza líquido', 'compuestodelimpiezalíquido', NULL, 1993, 111, 0, 0, 0, 0, 0),
     (7, 1, 'Anhydrous ammonia', 'anhydrousammonia', 'NH3', 1005, 125, 0, 1, 0, 0, 1),
     (7, 2, 'Ammoniac, anhydre', 'ammoniacanhydre', 'NH3', 1005, 125, 0, 1, 0, 0, 1),
+    (7, 3, 'Amoníaco, anhidro', 'amoníacoanhidro', 'NH3', 1005, 125, 0, 1, 0, 0, 1),
     (8, 1, 'Chlorine', 'chlorine', 'Cl2', 1017, 124, 0, 1, 0, 0, 1),
     (8, 2, 'Chlore', 'chlore', 'Cl2', 1017, 124, 0, 1, 0, 0, 1),
+    (8, 3, 'Cloro', 'cloro', 'Cl2', 1017, 124, 0, 1, 0, 0, 1),
     (9, 1, 'Ammonium picrate', 'ammoniumpicrate', NULL, 4, 112, 0, 0, 0, 0, 0),
-    (9, 2, 'Picrate d''ammonium', 'picratedammonium', NULL, 4, 112, 0, 0, 0, 0, 0);
+    (9, 2, 'Picrate d''ammonium', 'picratedammonium', NULL, 4, 112, 0, 0, 0, 0, 0),
+    (9, 3, 'Picrato de amonio', 'picratodeamonio', NULL, 4, 112, 0, 0, 0, 0, 0);
 
 INSERT INTO erg_tiipad_distance_note (erg_tiipad_distance_note_id, locale_id, text) VALUES
     (1, 1, '(when spilled in water)'),
-    (1, 2, '(déversé dans l''eau)');
+    (1, 2, '(déversé dans l''eau)'),
+    (1, 3, '(derramado en agua)');
 
 INSERT INTO erg_tiipad_distance (erg_tiipad_distance_id, erg_material_id, small_iso, small_protd_day, small_protd_night, large_iso, large_protd_day, large_protd_day_suffix, large_protd_night, large_protd_night_suffix, is_water_reactive, iso_units_id, protd_units_id, erg_tiipad_distance_note_id) VALUES
     (1, 3, 30, 0.2, 0.6, 100, 0.6, NULL, 1.9, NULL, 0, 3, 4, NULL),
@@ -480,10 +545,13 @@ INSERT INTO erg_tiipad_distance_tih_gas (erg_tiipad_distance_id, erg_material_id
 INSERT INTO erg_table3_container_type (erg_table3_container_type_id, locale_id, container_type) VALUES
     (1, 1, 'Rail tank car'),
     (1, 2, 'Wagon-citerne'),
+    (1, 3, 'Vagón cisterna'),
     (2, 1, 'Highway tank truck or trailer'),
     (2, 2, 'Camion-citerne ou remorque'),
+    (2, 3, 'Camión cisterna o remolque'),
     (3, 1, 'Multiple small cylinders or single ton cylinder'),
-    (3, 2, 'Plusieurs petites bouteilles ou une seule bouteille d''une tonne');
+    (3, 2, 'Plusieurs petites bouteilles ou une seule bouteille d''une tonne'),
+    (3, 3, 'Varios cilindros pequeños o un solo cilindro de una tonelada');
 
 INSERT INTO erg_table3 (erg_table3_id, erg_table3_container_type_id, isolate_dist, iso_units_id, prot_day_low, prot_day_low_suffix, prot_day_mod, prot_day_mod_suffix, prot_day_high, prot_night_low, prot_night_low_suffix, prot_night_mod, prot_night_mod_suffix, prot_night_high, prot_units_id) VALUES
     (1, 1, 300, 3, 1.7, NULL, 1.3, NULL, 1.0, 4.4, NULL, 2.5, NULL, 1.5, 4),
@@ -520,12 +588,16 @@ INSERT INTO erg_ied_standoff_hiexp (erg_ied_standoff_hiexp_id, explosives_capaci
 INSERT INTO erg_ied_standoff_hiexp_locale (erg_ied_standoff_hiexp_id, locale_id, threat_desc, icon_resource_name, preferred_evac_dist_prefix) VALUES
     (1, 1, 'Pipe bomb', 'pipe_bomb', NULL),
     (1, 2, 'Bombe tuyau', 'pipe_bomb', NULL),
+    (1, 3, 'Bomba de tubo', 'pipe_bomb', NULL),
     (2, 1, 'Pipe bomb', 'pipe_bomb', NULL),
     (2, 2, 'Bombe tuyau', 'pipe_bomb', NULL),
+    (2, 3, 'Bomba de tubo', 'pipe_bomb', NULL),
     (3, 1, 'Suicide vest', 'suicide_vest', '>'),
     (3, 2, 'Veste d''explosifs', 'suicide_vest', '>'),
+    (3, 3, 'Chaleco suicida', 'suicide_vest', '>'),
     (4, 1, 'Suicide vest', 'suicide_vest', '>'),
-    (4, 2, 'Veste d''explosifs', 'suicide_vest', '>');
+    (4, 2, 'Veste d''explosifs', 'suicide_vest', '>'),
+    (4, 3, 'Chaleco suicida', 'suicide_vest', '>');
 
 INSERT INTO erg_ied_standoff_lpg (erg_ied_standoff_lpg_id, lpg_mass_numer, lpg_mass_numer_units_id, lpg_mass_denom, lpg_mass_denom_units_id, fireball_diameter, safe_distance, distance_units_id) VALUES
     (1, 9, 6, 20, 5, 12, 48, 3),
@@ -536,12 +608,16 @@ INSERT INTO erg_ied_standoff_lpg (erg_ied_standoff_lpg_id, lpg_mass_numer, lpg_m
 INSERT INTO erg_ied_standoff_lpg_locale (erg_ied_standoff_lpg_id, locale_id, threat_desc) VALUES
     (1, 1, 'Small LPG tank'),
     (1, 2, 'Petit réservoir de GPL'),
+    (1, 3, 'Tanque pequeño de GLP'),
     (2, 1, 'Small LPG tank'),
     (2, 2, 'Petit réservoir de GPL'),
+    (2, 3, 'Tanque pequeño de GLP'),
     (3, 1, 'Large LPG tank'),
     (3, 2, 'Grand réservoir de GPL'),
+    (3, 3, 'Tanque grande de GLP'),
     (4, 1, 'Large LPG tank'),
-    (4, 2, 'Grand réservoir de GPL');
+    (4, 2, 'Grand réservoir de GPL'),
+    (4, 3, 'Tanque grande de GLP');
 
 INSERT INTO erg_image (erg_image_id, erg_image_type_id, guide_number_1, guide_number_2, image_width, image_height, search_value_id, display_order, image) VALUES
     (1, 1, 128, NULL, 50, 50, 333, 1, X'89504E470D0A1A0A0000000D4948445200000001000000010802000000907753DE0000000C49444154789C63F8FFFF3F0005FE02FE0DEF46B80000000049454E44AE426082'),
@@ -553,25 +629,32 @@ INSERT INTO erg_image (erg_image_id, erg_image_type_id, guide_number_1, guide_nu
 INSERT INTO erg_image_locale (erg_image_id, locale_id, title, text) VALUES
     (1, 1, 'Flammable liquid', 'Class 3\nFlammable liquid'),
     (1, 2, 'Liquide inflammable', 'Classe 3\nLiquide inflammable'),
+    (1, 3, 'Líquido inflamable', 'Clase 3\nLíquido inflamable'),
     (2, 1, 'Poison gas', 'Division 2.3\nGas toxic by inhalation'),
     (2, 2, 'Gaz toxique', 'Division 2.3\nGaz toxique par inhalation'),
+    (2, 3, 'Gas tóxico', 'División 2.3\nGas tóxico por inhalación'),
     (3, 1, 'Dangerous', 'Mixed load'),
     (3, 2, 'Danger', 'Chargement mixte'),
+    (3, 3, 'Peligro', 'Carga mixta'),
     (4, 1, 'Pressure tank car', 'Liquefied gases under pressure'),
     (4, 2, 'Wagon-citerne sous pression', 'Gaz liquéfiés sous pression'),
+    (4, 3, 'Vagón cisterna a presión', 'Gases licuados a presión'),
     (5, 1, 'Cargo tank truck', 'Flammable and combustible liquids'),
-    (5, 2, 'Camion-citerne', 'Liquides inflammables et combustibles');
+    (5, 2, 'Camion-citerne', 'Liquides inflammables et combustibles'),
+    (5, 3, 'Camión cisterna', 'Líquidos inflamables y combustibles');
 
 INSERT INTO reference_topic_type (reference_topic_type_id, name) VALUES
     (1, 'ERG');
 
 INSERT INTO reference_topic_type_locale (reference_topic_type_id, locale_id, title) VALUES
     (1, 1, 'Emergency Response Guidebook'),
-    (1, 2, 'Guide des mesures d''urgence');
+    (1, 2, 'Guide des mesures d''urgence'),
+    (1, 3, 'Guía de respuesta en caso de emergencia');
 
 INSERT INTO reference_document (reference_document_id, title, content, file_name, reference_topic_type_id, oid, locale_id) VALUES
     (1, 'How to use this guidebook', X'789C0DC9410E84200C05D0ABFC7800C9EC1956B3D063805668144AA0C478FBF16D9F4D1FB7C80D158C4ED0C41D71F04E41E4B4E65D5BDDBA53513E9EB709D92B35F617C203D68EF5873272A00669283ED36C4D759673446FDB773A2EB9B7E49BCEB5C4C9B83FE3F32771', 'how_to_use.html', 1, 'doc-how-to-use', 1),
     (1, 'Comment utiliser ce guide', X'789C2DCA310EC3200C00C0AF5859BA056577593AE5190808B1843132A07EA97D473E16A476BEC373B32F618EA5C3E894A945051F210D0A11CD54AC760F93E9A049D901BB4ED7472354A7D0A440197C7D55203CE81FFD2C1364FC5C7845532D122768EA9FCB91E5ED4FA77DAD252DC6DEF7D330ED', 'how_to_use.html', 1, 'doc-how-to-use', 2),
+    (1, 'Cómo usar esta guía', X'789C3DCA310EC3200C00C0AF5879405077CAD2A9CF7089432CC51819505FD5295B563ED6A843E73BBFDDC2631CA2D02B1A506D08A98F0F7A77892FE1B9506EBC72BC7447106C648C50D4A076C8E31432858580FF31F23832E8CF555E46B37725789604D5E27D5A777DC70DADCD25A7C9852FF78B3129', 'how_to_use.html', 1, 'doc-how-to-use', 3),
     (2, 'Glossary', X'789CB3C930B473CFC92F2E4E2CAAB4D107726C0AEC423C3DAC1442F22B3293153CF3321273124B32F3F3143C12AB128B52F46CF40BEC00DC7011C2', 'glossary.html', 1, 'doc-glossary', 1);
 
 INSERT INTO reference_document_image (reference_document_image_id, reference_document_id, file_name, locale_id, image) VALUES
@@ -580,6 +663,8 @@ INSERT INTO reference_document_image (reference_document_image_id, reference_doc
 INSERT INTO reference_topic (reference_topic_id, reference_topic_type_id, reference_document_id, parent_reference_topic_id, title, display_order, icon_resource_name, date, oid, locale_id) VALUES
     (1, 1, NULL, NULL, 'Introduction', 1, 'book', '2024-01-15 00:00:00', 'topic-intro', 1),
     (1, 1, NULL, NULL, 'Introduction', 1, 'book', '2024-01-15 00:00:00', 'topic-intro', 2),
+    (1, 1, NULL, NULL, 'Introducción', 1, 'book', '2024-01-15 00:00:00', 'topic-intro', 3),
     (2, 1, 1, 1, 'How to use this guidebook', 1, 'page', '2024-02-01 00:00:00', 'topic-how-to-use', 1),
     (2, 1, 1, 1, 'Comment utiliser ce guide', 1, 'page', '2024-02-01 00:00:00', 'topic-how-to-use', 2),
+    (2, 1, 1, 1, 'Cómo usar esta guía', 1, 'page', '2024-02-01 00:00:00', 'topic-how-to-use', 3),
     (3, 1, 2, NULL, 'Glossary', 2, 'page', '2024-03-01 00:00:00', 'topic-glossary', 1);

@@ -81,6 +81,20 @@ namespace VALVAVAN.ERG.Tests
             }
         }
 
+        [Fact]
+        public void GuidePageMaterialInSpanish()
+        {
+            using (new Cultures("es-ES"))
+            {
+                Assert.Equal(new[] { "Combustible para motores", "Gasolina" }, ErgMaterialDAO.FindMaterialsByNameOrUn("1203", UFLocale.preferred).Select(m => m.Name));
+                Assert.Equal("LÍQUIDOS INFLAMABLES (NO MISCIBLES CON AGUA)", GuidePageDAO.FindAll(UFLocale.preferred).Single(p => p.GuidePageNumber == 128).HazardHeader);
+                var gasolina = ErgMaterialDAO.FindMaterialByID(GASOLINE);
+                var zone = Zone(gasolina, SpillSize.large, WhereSpilled.land, TimeOfDay.day, UnitSystem.Metric, null, UFLocale.preferred);
+                Assert.Equal("AISLAR en todas las direcciones al menos 50 m y CONSIDERAR LA EVACUACIÓN a 300 m a favor del viento.", zone.DistanceSentence);
+                Assert.Contains("AISLAR 800 m en todas las direcciones", zone.FireDistanceSentence);
+            }
+        }
+
         [Theory]
         [InlineData(SpillSize.small, WhereSpilled.land, TimeOfDay.day, 30, 200, "0.2 km")]
         [InlineData(SpillSize.large, WhereSpilled.land, TimeOfDay.night, 100, 1900, "1.9 km")]
