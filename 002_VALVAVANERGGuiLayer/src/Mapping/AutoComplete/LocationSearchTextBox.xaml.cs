@@ -63,7 +63,7 @@ namespace VALVAVAN.ERG.GuiLayer.Mapping.AutoComplete
         {
             get
             {
-                List<string> copiedSeparatorList = mAcceptedListSeparators;
+                List<string> copiedSeparatorList = new List<string>(mAcceptedListSeparators);
   
                 // The separator that matches the culture's decimal separator is dropped from the
                 // list. Otherwise a comma-decimal culture would read "1,5" as two numbers.
@@ -372,8 +372,9 @@ namespace VALVAVAN.ERG.GuiLayer.Mapping.AutoComplete
                 ItemList.SelectedIndex = 0;
 
                 var item = ItemList.ItemContainerGenerator.ContainerFromIndex(ItemList.SelectedIndex) as ListBoxItem;
-                // The container for index 0 exists only while the list is showing its items.
-                item.Focus();
+                // The container for index 0 exists only while the list is showing its items; when
+                // it doesn't, the focus stays on the list.
+                item?.Focus();
                 e.Handled = true;
             }
             else if (e.Key == Key.Escape)
@@ -385,8 +386,8 @@ namespace VALVAVAN.ERG.GuiLayer.Mapping.AutoComplete
             else if (e.Key == Key.Return)
             {
                 Popup.IsOpen = false;
-                // The next background search that completes will see this flag, reset it, and not
-                // reopen the list.
+                // The pending background search will see this flag, reset it, and not reopen the
+                // list. A new search clears it.
                 suggestionsBypassed = true;
             }
         }
@@ -411,6 +412,7 @@ namespace VALVAVAN.ERG.GuiLayer.Mapping.AutoComplete
 
         protected override void OnTextChanged(TextChangedEventArgs e)
         {
+            base.OnTextChanged(e);
             // When the text is set from code, manualSet skips the search here. SetText then calls
             // UpdateResults itself.
             if (mIsTemplateApplied && !manualSet)
@@ -543,6 +545,7 @@ namespace VALVAVAN.ERG.GuiLayer.Mapping.AutoComplete
         {
             if (searchText.Length > 0)
             {
+                suggestionsBypassed = false;
                 // The address lookup runs off the UI thread. Only the result handling goes back
                 // through the Dispatcher, because controls can only be touched there.
                 Task.Run(() =>

@@ -106,8 +106,10 @@ namespace VALVAVAN.ERG.GuiLayer.Mapping.MapControl
                 // Keep the reader's scroll position so the preview returns to it after printing.
                 double savedVerticalOffset = mapPrintScrollViewer.VerticalOffset;
                 // The grid is printed as the scroll viewer's content, so scroll to the top first
-                // to print it from its start rather than from wherever the user had scrolled.
+                // to print it from its start rather than from wherever the user had scrolled. The
+                // scroll is applied at the next layout, so lay out before printing.
                 mapPrintScrollViewer.ScrollToTop();
+                mapPrintScrollViewer.UpdateLayout();
                 printDialog.PrintVisual(mapPrintScrollViewer.Content as Visual, "ERG maps");
                 // Restore the earlier position only after PrintVisual has rendered the content.
                 mapPrintScrollViewer.ScrollToVerticalOffset(savedVerticalOffset);
