@@ -16,6 +16,8 @@ namespace VALVAVAN.ERG.Tests
             Assert.Equal("2024.1.0", version.DbVersion);
             Assert.Equal(new DateTime(2024, 6, 1), version.Date);
             Assert.Equal("2024.1.0", VersionInfo.DbVersion);
+            Assert.Equal(9, VALVAVAN.ERG.Logic.DataAccess.Util.QueryUtil.GetCount("SELECT COUNT(*) FROM erg_material WHERE locale_id = 1"));
+            Assert.Equal(0, VALVAVAN.ERG.Logic.DataAccess.Util.QueryUtil.GetCount("SELECT NULL"));
         }
 
         [Fact]
@@ -27,6 +29,8 @@ namespace VALVAVAN.ERG.Tests
             Assert.Equal(137, material.GuidePageNumber);
             Assert.Equal("PCl3", material.Formula);
             Assert.Null(ErgMaterialDAO.FindMaterialByID(999));
+            // A material without a page number finds no guide page.
+            Assert.Equal(0, new ErgMaterial().GuidePage.GuidePageNumber);
         }
 
         [Fact]

@@ -101,6 +101,8 @@ namespace VALVAVAN.ERG.Tests
                 typed.Latitude = "  ";
                 Assert.Equal(0, typed.ParsedLatitude);
 
+                Assert.Throws<GeoLocationFormatException>(() => new GeoLocation { ParsedLatitude = 90.5 });
+
                 // Values from the service are not range checked.
                 Assert.Equal(123.5, new GeoLocation { Latitude = "123.5" }.ParsedLatitude);
             }

@@ -48,6 +48,11 @@ namespace VALVAVAN.ERG.Tests
 
             Assert.Throws<XmlException>(() => ErgMaterial.ReadXml(Reader("<ErgMaterial><Colour>red</Colour></ErgMaterial>")));
             Assert.Throws<XmlException>(() => ErgMaterial.ReadXml(Reader("<ErgMaterial/>")));
+
+            // A UN number that is not a number is left out of the lookup.
+            var read = System.Threading.Tasks.Task.Run(() => ErgMaterial.ReadXml(Reader("<ErgMaterial><Name>Gasoline</Name><UnNumber>x</UnNumber><Type>name</Type></ErgMaterial>")));
+            Assert.True(read.Wait(10000));
+            Assert.Equal(1, read.Result.MaterialId);
         }
 
         [Fact]
@@ -95,6 +100,10 @@ namespace VALVAVAN.ERG.Tests
             var history = new ErgMaterialHistory();
             history.ReadXml(Reader("<ErgMaterialHistory><ErgMaterial><Name>Gasoline</Name><UFLocale><IsoCode>en</IsoCode></UFLocale></ErgMaterial><ErgMaterial MaterialName=\"Nothing\" MaterialUn=\"1\" TypeId=\"name\"></ErgMaterial></ErgMaterialHistory>"));
             Assert.Equal("Gasoline", Assert.Single(history.getHistory()).Name);
+
+            var legacy = new ErgMaterialHistory();
+            legacy.ReadXml(Reader("<ErgMaterialHistory><ErgMaterial MaterialName=\"Motor spirit\" MaterialUn=\"1203\" TypeId=\"unna\"/><ErgMaterial MaterialName=\"Chlorine\" MaterialUn=\"1017\" TypeId=\"name\"/></ErgMaterialHistory>"));
+            Assert.Equal(new[] { "Motor spirit", "Chlorine" }, legacy.getHistory().Select(m => m.Name));
         }
     }
 }

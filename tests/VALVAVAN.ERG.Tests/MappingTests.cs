@@ -120,9 +120,21 @@ namespace VALVAVAN.ERG.Tests
                 new Location { Latitude = 1, Longitude = 2 }, new Location { Latitude = 3, Longitude = 4 }, new Location { Latitude = 5, Longitude = 6.5 }
             }) { Name = "Area" }, folder);
             kml.addPlacemark(new KmlDocument.KmlPlacemark(KmlDocument.KmlPlacemark.Type.Polygon, (System.Collections.Generic.List<Location>)null), folder);
+            kml.addPlacemark(new KmlDocument.KmlPlacemark(KmlDocument.KmlPlacemark.Type.Line, new System.Collections.Generic.List<Location>
+            {
+                new Location { Latitude = 1, Longitude = 2 }, new Location { Latitude = 3, Longitude = 4 }, new Location { Latitude = 5, Longitude = 6.5 }
+            }), folder);
             Assert.Equal("<kml xmlns=\"http://www.opengis.net/kml/2.2\" xmlns:gx=\"http://www.google.com/kml/ext/2.2\"><Document><name>Zone</name><Folder><name>Protective zones</name>"
                 + "<Placemark><name>Area</name><Polygon><outerBoundaryIs><LinearRing><coordinates>2,1 4,3 6.5,5 2,1</coordinates></LinearRing></outerBoundaryIs></Polygon></Placemark>"
+                + "<Placemark><LineString><coordinates>2,1 4,3 6.5,5 </coordinates></LineString></Placemark>"
                 + "</Folder></Document></kml>", kml.DocumentElement.OuterXml);
+
+            var saved = new System.IO.StringWriter();
+            using (var writer = System.Xml.XmlWriter.Create(saved))
+            {
+                kml.Save(writer);
+            }
+            Assert.EndsWith("</Folder></Document></kml>", saved.ToString());
         }
 
         [Fact]

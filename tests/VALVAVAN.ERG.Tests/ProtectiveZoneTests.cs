@@ -62,6 +62,11 @@ namespace VALVAVAN.ERG.Tests
                 var isolationOnly = Zone(ErgMaterialDAO.FindMaterialByID(CLEANING_COMPOUND), SpillSize.large, WhereSpilled.land, TimeOfDay.day, UnitSystem.Metric);
                 Assert.Equal("ISOLATE in all directions for at least 100 m.", isolationOnly.DistanceSentence);
                 Assert.False(isolationOnly.HasFireDistances);
+
+                // A green page flag without TIH rows falls back to the guide page.
+                var flagged = ErgMaterialDAO.FindMaterialByID(GASOLINE);
+                flagged.HasGreenPage = true;
+                Assert.Equal(metric.DistanceSentence, Zone(flagged, SpillSize.large, WhereSpilled.land, TimeOfDay.day, UnitSystem.Metric).DistanceSentence);
             }
         }
 
@@ -180,6 +185,9 @@ namespace VALVAVAN.ERG.Tests
                 // Choosing one material replaces the worst case with its own distances.
                 zone.SelectedMaterial = zone.ProtectiveDistanceMaterials[1];
                 Assert.Equal(50, zone.IsolationZoneRadius.Value);
+                var copy = (ErgProtectiveZone)zone.Clone();
+                Assert.Equal(zone.SelectedMaterial, copy.SelectedMaterial);
+                Assert.Equal(50, copy.IsolationZoneRadius.Value);
             }
         }
 
@@ -209,6 +217,8 @@ namespace VALVAVAN.ERG.Tests
         public void ZoneWithoutMaterialsHasNoDistances()
         {
             var zone = new ErgProtectiveZone { Mappable = new SeveralMaterials() };
+            zone.WhereSpilled = WhereSpilled.water;
+            new ErgProtectiveZone().WhereSpilled = WhereSpilled.water;
             Assert.False(zone.HaveDistances());
             Assert.Throws<Exception>(() => zone.IsolationZoneRadius);
             Assert.Throws<Exception>(() => zone.ProtectiveActionDistance);

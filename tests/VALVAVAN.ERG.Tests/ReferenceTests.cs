@@ -24,6 +24,7 @@ namespace VALVAVAN.ERG.Tests
 
             var introduction = ReferenceFactory.Instance.CreateTopic(erg, "Introduction");
             Assert.False(introduction.IsLeaf);
+            Assert.Null(introduction.IdentifyingInfo.DocId);
             var child = Assert.Single(introduction.Children);
             Assert.Equal("How to use this guidebook", child.Title);
             Assert.Equal("how_to_use.html", child.FileName);
@@ -31,6 +32,12 @@ namespace VALVAVAN.ERG.Tests
             Assert.Equal(new DateTime(2024, 2, 1), child.Date);
             Assert.True(ReferenceTopicDAO.RetrieveByOid("topic-glossary").IsLeaf);
             Assert.Equal(3, ReferenceTopicDAO.Retrieve(erg.Id, "Glossary").Id);
+
+            var serializer = new System.Runtime.Serialization.DataContractSerializer(typeof(ReferenceTopicType));
+            var stream = new System.IO.MemoryStream();
+            serializer.WriteObject(stream, erg);
+            stream.Position = 0;
+            Assert.Equal(new[] { "Introduction", "Glossary" }, ((ReferenceTopicType)serializer.ReadObject(stream)).RootTopics.Select(t => t.Title));
         }
 
         [Fact]

@@ -52,6 +52,7 @@ namespace VALVAVAN.ERG.Tests
             Assert.Equal(new[] { "Flammable liquid", "Poison gas", "Dangerous" }, placards.Images.Select(i => i.Title));
             placards.RestrictToSearchValues = true;
             Assert.Equal(new[] { 333, 334 }, placards.Images.Select(i => i.SearchValueId));
+            Assert.Contains(ErgImage.RetrieveImage(2), new System.Collections.Generic.HashSet<ErgImage>(placards.Images));
 
             var poisonGas = placards.Images[1];
             Assert.Equal(124, poisonGas.GuidePage1.GuidePageNumber);
@@ -80,7 +81,7 @@ namespace VALVAVAN.ERG.Tests
             Assert.True(Unit.GetUnit(1) == new Unit(1, "x", "y", "z", UnitSystem.Metric));
 
             Assert.Equal(304.8, Unit.convert(1000, Unit.UnitId.feet, Unit.UnitId.meters).Value, 6);
-            Assert.Equal(1.60935, Unit.convert(1, Unit.UnitId.miles, Unit.UnitId.kilometers).Value, 6);
+            Assert.Equal(1.609344, Unit.convert(1, Unit.UnitId.miles, Unit.UnitId.kilometers).Value, 6);
             Assert.Equal(37.85411784, Unit.convert(10, Unit.UnitId.gallonsPerMinute, Unit.UnitId.litersPerMinute).Value, 6);
             Assert.Equal(2.2046226218, Unit.convert(1, Unit.UnitId.kilograms, Unit.UnitId.pounds).Value, 9);
             Assert.Equal(7, Unit.convert(7, Unit.UnitId.minutes, Unit.UnitId.minutes));

@@ -11,8 +11,7 @@ namespace VALVAVAN.ERG.Tests
     /// <summary>
     /// Sets the thread's cultures, then US English again when disposed: the UI culture is the
     /// logic's preferred locale and the culture formats its numbers. The preferred locale is read
-    /// once more on disposal, as a later test may run on a thread of no supported language, which
-    /// keeps the last locale read.
+    /// once more on disposal, to check that it is English again.
     /// </summary>
     public sealed class Cultures : IDisposable
     {

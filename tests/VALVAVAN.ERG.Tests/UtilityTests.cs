@@ -16,6 +16,9 @@ namespace VALVAVAN.ERG.Tests
         {
             const string text = "<p>Matière dangereuse – évacuer</p>";
             Assert.Equal(text, ZipUtility.DecompressString(ZipUtility.CompressData(text)));
+            // Longer than one read, with characters of three bytes across each read's end.
+            var euros = new string('€', 3000);
+            Assert.Equal(euros, ZipUtility.DecompressString(ZipUtility.CompressData(euros)));
             Assert.Throws<DataAccessException>(() => ZipUtility.DecompressString(new byte[] { 1, 2, 3 }));
         }
 

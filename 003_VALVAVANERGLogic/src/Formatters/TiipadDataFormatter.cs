@@ -19,21 +19,21 @@ namespace VALVAVAN.ERG.Logic.Formatters
     {
 
         /// <summary>
-        /// Joins the TIH gases for a distance as "name (formula)" entries. A formula that already
-        /// appears in the string is skipped, so each formula is listed once.
+        /// Joins the TIH gases for a distance as "name (formula)" entries. A formula that is
+        /// already listed is skipped, so each formula is listed once.
         /// </summary>
         private static string CreateGasString(ErgTiipadDistance distance)
         {
             StringBuilder gasString = new StringBuilder();
             List<ErgMaterial> gases = ErgMaterialDAO.findTihGases(distance.ErgTiipadDistanceId);
             string name = "";
+            HashSet<string> formulas = new HashSet<string>();
             foreach (var gas in gases)
             {
 
 
-                // The duplicate check is a substring search, so a formula that is contained in a
-                // formula already added is skipped as well.
-                if (gas.Formula != null && !gasString.ToString().Contains(gas.Formula))
+                // Add is false for a formula that is already listed.
+                if (gas.Formula != null && formulas.Add(gas.Formula))
                 {
                     if (gasString.Length > 0)
                         gasString.Append(TiipadDataFormatterResource.TiipadGasSeparator);

@@ -114,12 +114,11 @@ namespace VALVAVAN.ERG.Logic.Mapping {
         public double ParsedLatitude {
             get { return mParsedLatitude; }
             set {
-                mParsedLatitude = value;
-                // This goes through the Latitude setter, so the value is checked against the mode
-                // UseAddress holds at that moment, and written in the culture that mode reads. The
-                // mode is switched only afterwards.
-                this.Latitude = mParsedLatitude.ToString(this.UseAddress ? NumberFormatInfo.InvariantInfo : NumberFormatInfo.CurrentInfo);//invoke Latitude setter
+                // The value is a coordinate, so the mode is switched first. The Latitude setter then
+                // reads it in the current culture and checks its range, and an invalid value
+                // leaves the string and the parsed value as they were.
                 this.UseAddress = false;
+                this.Latitude = value.ToString(NumberFormatInfo.CurrentInfo);//invoke Latitude setter
             }
         }
 
@@ -130,9 +129,8 @@ namespace VALVAVAN.ERG.Logic.Mapping {
         public double ParsedLongitude {
             get { return mParsedLongitude; }
             set {
-                mParsedLongitude = value;
-                this.Longitude = mParsedLongitude.ToString(this.UseAddress ? NumberFormatInfo.InvariantInfo : NumberFormatInfo.CurrentInfo);//invoke Longitude setter
                 this.UseAddress = false;
+                this.Longitude = value.ToString(NumberFormatInfo.CurrentInfo);//invoke Longitude setter
             }
         }
 

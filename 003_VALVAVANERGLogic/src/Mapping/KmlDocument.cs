@@ -20,6 +20,7 @@ namespace VALVAVAN.ERG.Logic.Mapping
         private static string FOLDER_TAG = "Folder";
         private static string PLACEMARK_TAG = "Placemark";
         private static string ID = "id";
+        private const string KML_NAMESPACE = "http://www.opengis.net/kml/2.2";
         /// <summary>
         /// KML booleans are written as 1 and 0, not true and false.
         /// </summary>
@@ -191,9 +192,9 @@ namespace VALVAVAN.ERG.Logic.Mapping
 
             /// <summary>
             /// Coordinates in KML order, longitude before latitude, with invariant culture so a
-            /// decimal comma never appears. With more than two points the first point is repeated
-            /// at the end to close the ring, so a triangle yields four pairs. An empty string here
-            /// makes addPlacemark skip the placemark.
+            /// decimal comma never appears. A polygon of more than two points repeats its first
+            /// point at the end to close the ring, so a triangle yields four pairs; a line stays
+            /// open. An empty string here makes addPlacemark skip the placemark.
             /// </summary>
             public string KmlLocationList
             {
@@ -215,7 +216,7 @@ namespace VALVAVAN.ERG.Logic.Mapping
                         locs += loc.Longitude.ToString(CultureInfo.InvariantCulture) + "," +
                               loc.Latitude.ToString(CultureInfo.InvariantCulture) + " ";
                     }
-                    if (mLocations.Count > 2)
+                    if (mLocations.Count > 2 && PlacemarkType.Value == Type.Polygon.Value)
                     {
                         locs += first.Longitude.ToString(CultureInfo.InvariantCulture) + "," +
                                 first.Latitude.ToString(CultureInfo.InvariantCulture);
@@ -339,16 +340,17 @@ namespace VALVAVAN.ERG.Logic.Mapping
             // so it comes before the kml root added next.
             this.InsertBefore(xmldecl, this.DocumentElement);
 
-            // create the kml node root node
-            XmlElement kmlRoot = CreateElement("kml");
+            // create the kml node root node; it and every element below it are in the KML 2.2
+            // namespace
+            XmlElement kmlRoot = CreateElement("kml", KML_NAMESPACE);
             // Sets the default KML 2.2 namespace attribute and the gx extension prefix on the
             // root.
-            kmlRoot.SetAttribute("xmlns", "http://www.opengis.net/kml/2.2");
+            kmlRoot.SetAttribute("xmlns", KML_NAMESPACE);
             kmlRoot.SetAttribute("xmlns:gx", "http://www.google.com/kml/ext/2.2");
             this.AppendChild(kmlRoot);
 
             // create the document node
-            docNode = CreateElement(DOC_TAG);
+            docNode = CreateElement(DOC_TAG, KML_NAMESPACE);
             kmlRoot.AppendChild(docNode);
 
             // add parameters to the document
@@ -366,7 +368,7 @@ namespace VALVAVAN.ERG.Logic.Mapping
 
         private XmlElement addChild(string tagName, XmlElement targetNode)
         {
-            XmlElement child = CreateElement(tagName);
+            XmlElement child = CreateElement(tagName, KML_NAMESPACE);
             targetNode.AppendChild(child);
             return child;
         }
@@ -391,12 +393,12 @@ namespace VALVAVAN.ERG.Logic.Mapping
         /// </summary>
         public void addStyle(KmlStyle style)
         {
-            XmlElement styleNode = CreateElement(STYLE_TAG);
+            XmlElement styleNode = CreateElement(STYLE_TAG, KML_NAMESPACE);
             styleNode.SetAttribute(ID, style.Id);
 
             foreach (var subStyle in style.SubStyles)
             {
-                XmlElement subStyleNode = CreateElement(subStyle.StyleTag.Value);
+                XmlElement subStyleNode = CreateElement(subStyle.StyleTag.Value, KML_NAMESPACE);
 
                 if (subStyle.HasColor)
                 {
@@ -432,7 +434,7 @@ namespace VALVAVAN.ERG.Logic.Mapping
                 return;
             }
 
-            XmlElement plNode = CreateElement(PLACEMARK_TAG);
+            XmlElement plNode = CreateElement(PLACEMARK_TAG, KML_NAMESPACE);
 
             if (placemark.HasStyle)
             {

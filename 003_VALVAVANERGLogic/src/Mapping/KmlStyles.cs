@@ -33,12 +33,12 @@ namespace VALVAVAN.ERG.Logic.Mapping
         });
 
         /// <summary>
-        /// Creates a new style object on each call, and every instance has the same id, so its
-        /// AccessId always matches the style that was added.
+        /// Creates a new style object on each call. The id carries the colour, so each colour has
+        /// its own style and AccessId matches the style added for that colour.
         /// </summary>
         public static KmlDocument.KmlStyle Polygon(string color)
         {
-            return new KmlDocument.KmlStyle(POLYGON_ID, new List<KmlDocument.KmlSubStyle>
+            return new KmlDocument.KmlStyle(POLYGON_ID + "-" + color, new List<KmlDocument.KmlSubStyle>
             {
                 new KmlDocument.KmlSubStyle(KmlDocument.KmlSubStyle.Tag.Poly)
                 {

@@ -45,13 +45,15 @@ namespace VALVAVAN.ERG.Logic.Util
                 xml.XmlResolver = null;
 
                 //load the config file as readonly else it will lock it for writing
-                FileStream fs = new FileStream(ApplicationPath.AppendFileName(CONFIG_FILE), FileMode.Open, FileAccess.Read);
-                fs.Position = 0;
-                
-                xml.Load(fs);
-                // Closed right after loading so the file is not held open for the life of the
-                // process.
-                fs.Close(); // make sure to close the Stream, so the Thread can free its resources
+                using (FileStream fs = new FileStream(ApplicationPath.AppendFileName(CONFIG_FILE), FileMode.Open, FileAccess.Read))
+                {
+                    fs.Position = 0;
+
+                    xml.Load(fs);
+                    // Closed right after loading, or when loading fails, so the file is not held
+                    // open for the life of the process.
+                    fs.Close(); // make sure to close the Stream, so the Thread can free its resources
+                }
 
                 //load the settings into our table
                 foreach (XmlNode xmlNode in xml.GetElementsByTagName(SECTION_TAG))

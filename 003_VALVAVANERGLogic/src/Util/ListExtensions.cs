@@ -24,11 +24,11 @@ namespace VALVAVAN.ERG.Logic.Util {
             if (list == null || other == null || list.Count != other.Count) {
                 return false;
             }
-            // Except is set-based, so duplicate counts are ignored: [a,a,b] and [a,b,b] count as
-            // equal since the lengths match.
+            // Except is set-based, so each item's count is compared too: [a,a,b] and [a,b,b] differ.
             var thisExceptThat = list.Except(other, comparer).ToList();
             var thatExceptThis = other.Except(list, comparer).ToList();
-            return !thisExceptThat.Any() && !thatExceptThis.Any();
+            return !thisExceptThat.Any() && !thatExceptThis.Any()
+                && list.All(item => list.Count(x => comparer.Equals(x, item)) == other.Count(x => comparer.Equals(x, item)));
         }
     }
 }

@@ -48,9 +48,8 @@ namespace VALVAVAN.ERG.Logic.Util
                     // Parses again only when the culture instance differs from the one seen last.
                     if (previousCultureInfo == null || previousCultureInfo != Thread.CurrentThread.CurrentUICulture)
                     {
-                        // Language codes outside en/fr/es throw ArgumentException and leave the
-                        // previous value, or en on the first call. Enum.Parse also accepts numeric
-                        // strings.
+                        // Language codes outside en/fr/es throw ArgumentException and fall back
+                        // on en. Enum.Parse also accepts numeric strings.
                         locale = (Locale)Enum.Parse(typeof(Locale), cultureInfo.TwoLetterISOLanguageName);
                     }
 
@@ -58,6 +57,7 @@ namespace VALVAVAN.ERG.Logic.Util
                 catch (ArgumentException exc)
                 {
                     logger.Debug($"Falling back on English locale.", exc);
+                    locale = Base;
                 }
                 // The culture is cached even after a failed parse, so the fallback holds until the
                 // culture changes.
@@ -166,7 +166,7 @@ namespace VALVAVAN.ERG.Logic.Util
             // Linear scan of all specific cultures on each call; the region compare ignores case.
             return CultureInfo.GetCultures(CultureTypes.SpecificCultures).FirstOrDefault(
                       x => x.TwoLetterISOLanguageName == twoLetterISOLanguageName &&
-                      new RegionInfo(x.LCID).TwoLetterISORegionName.Equals(twoLetterISORegionName, StringComparison.InvariantCultureIgnoreCase));
+                      new RegionInfo(x.Name).TwoLetterISORegionName.Equals(twoLetterISORegionName, StringComparison.InvariantCultureIgnoreCase));
         }
     }
 }

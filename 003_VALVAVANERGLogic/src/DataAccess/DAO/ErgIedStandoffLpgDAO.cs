@@ -78,9 +78,9 @@ namespace VALVAVAN.ERG.Logic.DataAccess.DAO
                     // create parameters
                     IDbDataParameter paramLocale = cmd.CreateParameter();
                     paramLocale.ParameterName = ParamLocale;
-                    // The locale is bound as a Double, while the unit system and the find method
-                    // bind it as an int; the filter compares it with the integer locale_id column.
-                    paramLocale.DbType = DbType.Double;
+                    // The locale is bound as an int, as the find method binds it; the filter compares
+                    // it with the integer locale_id column.
+                    paramLocale.DbType = DbType.Int32;
                     paramLocale.Direction = ParameterDirection.Input;
                     paramLocale.Value = locale;
                     cmd.Parameters.Add(paramLocale);

@@ -139,9 +139,8 @@ namespace VALVAVAN.ERG.Logic.DataAccess.Data
 
         public override int GetHashCode()
         {
-            // Mixing in base.GetHashCode (per instance) gives two equal images different hashes,
-            // so hashed collections may not find an equal image.
-            return base.GetHashCode() ^ DbId;
+            // The database id alone, as Equals compares it alone.
+            return DbId;
         }
 
         ///<summary>

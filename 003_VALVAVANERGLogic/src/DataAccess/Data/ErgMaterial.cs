@@ -88,10 +88,9 @@ namespace VALVAVAN.ERG.Logic.DataAccess.Data
         {
             get
             {
-                // Zero counts as unset, so the number is taken from GuidePage, whose getter in
-                // turn loads by GuidePageNumber. With neither a page nor a non-zero number set,
-                // the two getters call each other.
-                if (mGuidePageNumber == 0)
+                // Zero counts as unset, so the number is taken from a guide page already loaded.
+                // Without one it stays zero, as GuidePage's getter loads by this number.
+                if (mGuidePageNumber == 0 && mGuidePage != null)
                 {
                     mGuidePageNumber = GuidePage.GuidePageNumber;
                 }
@@ -246,10 +245,10 @@ namespace VALVAVAN.ERG.Logic.DataAccess.Data
                 returnValue.SelectedContainerType = table3.ContainerType;
                 returnValue.Table3ContainerTypeList = this.Table3Distances(unitSystem, locale).Select(d => d.ContainerType).ToList();
             }
-            else if (this.HasTiipadData)
+            else if (this.HasTiipadData && this.GetTiipad(tiipadOptions.WhereSpilled, unitSystem) != null)
             {
-                // GetTiipad returns null when there are no TIH rows even though HasTiipadData is
-                // true, and then this branch throws on tiipadDistance.
+                // A material flagged for TIH data that has no TIH rows takes the guide page's
+                // distances below.
                 ErgTiipadDistance tiipadDistance = this.GetTiipad(tiipadOptions.WhereSpilled, unitSystem);
                 TiipadDistanceFormatter tiipadFormatter = new TiipadDistanceFormatter(this.Locale);
                 double? isolationDistance = tiipadDistance.MetricDistances.isolation(tiipadOptions.SpillSize);
@@ -398,11 +397,13 @@ namespace VALVAVAN.ERG.Logic.DataAccess.Data
         }
         [XmlIgnore]
         private List<ErgTable3> table3Distances;
+        private UFLocale.Locale table3DistancesLocale;
         public List<ErgTable3> Table3Distances(UnitSystem unitSystem, VALVAVAN.ERG.Logic.Util.UFLocale.Locale locale)
         {
-            if (table3Distances == null || table3Distances.Exists(table3 => table3.UnitSystem != unitSystem))
+            if (table3Distances == null || table3DistancesLocale != locale || table3Distances.Exists(table3 => table3.UnitSystem != unitSystem))
             {
                 table3Distances = ErgTable3DAO.Find(this, unitSystem, locale);
+                table3DistancesLocale = locale;
             }
             // An empty result is returned as null, which HasTable3Data relies on; the empty list
             // stays cached.
@@ -475,10 +476,13 @@ namespace VALVAVAN.ERG.Logic.DataAccess.Data
                     {
                         logger.Error("Deserialization error: Material identifier type was unrecognized", ex);
                     }
-                    // Legacy elements are expected to be start and end tags; any failure is logged
-                    // and the method returns an empty material without throwing.
+                    // A legacy element is empty or a start and end tag; any failure is logged and
+                    // the method returns an empty material without throwing.
                     reader.ReadStartElement();
-                    reader.ReadEndElement();
+                    if (!isEmptyElement)
+                    {
+                        reader.ReadEndElement();
+                    }
                     readSuccessful = true;
                 }
                 catch (Exception ex)
@@ -522,8 +526,8 @@ namespace VALVAVAN.ERG.Logic.DataAccess.Data
                             try
                             {
                                 // A UN number that is not an int is logged and left null, and the
-                                // lookup then goes by name only.
-                                unNumber = reader.ReadElementContentAsInt();
+                                // lookup then goes by name only. The element is read whole first.
+                                unNumber = XmlConvert.ToInt32(reader.ReadElementContentAsString());
                             }
                             catch (Exception ex)
                             {

@@ -238,7 +238,7 @@ namespace VALVAVAN.ERG.Logic.DataAccess.Data
         mWindDirection = this.mWindDirection,
         mProtectiveDistanceMaterials = this.mProtectiveDistanceMaterials == null ? null :
           new List<ProtectiveDistanceMaterial>(this.mProtectiveDistanceMaterials),
-        SelectedMaterial = this.SelectedMaterial == null ? null : new ProtectiveDistanceMaterial(this.SelectedMaterial.Material),
+        mSelectedMaterial = this.SelectedMaterial == null ? null : new ProtectiveDistanceMaterial(this.SelectedMaterial.Material),
         mLocation = this.mLocation == null ? null : (GeoLocation)this.mLocation.Clone(),
         mMappable = this.mMappable,
         mHaveDistances = this.mHaveDistances,
@@ -488,7 +488,11 @@ namespace VALVAVAN.ERG.Logic.DataAccess.Data
         if (this.mWhereSpilled != value)
         {
           this.mWhereSpilled = value;
-          this.BuildProtectiveDistanceMaterialsList();
+          // A zone without materials has no list to rebuild.
+          if (this.mHaveDistances)
+          {
+            this.BuildProtectiveDistanceMaterialsList();
+          }
           this.OnProtectiveZoneChanged(true, false);
 
           this.OnPropertyChanged(new PropertyChangedEventArgs("ProtectiveDistanceMaterials"));

@@ -169,7 +169,7 @@ namespace VALVAVAN.ERG.Logic.DataAccess.Data
                         {
                             case UnitId.feet: result = 5280; break;
                             case UnitId.meters: result = 1609.344; break;
-                            case UnitId.kilometers: result = 1.60935; break;
+                            case UnitId.kilometers: result = 1.609344; break;
                         }
                         break;
 

@@ -240,7 +240,7 @@ namespace VALVAVAN.ERG.Logic.DataAccess.Util
                 dataRdr = dbCmd.ExecuteReader(CommandBehavior.SingleRow);
 
                 if (dataRdr.Read())
-                    count = (long)dataRdr[0];
+                    count = GetCount(dataRdr);
 
                 // Convert.ToInt32 throws OverflowException if the count exceeds int.MaxValue,
                 // which is also wrapped below.

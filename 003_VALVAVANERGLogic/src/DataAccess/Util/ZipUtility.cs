@@ -45,9 +45,11 @@ namespace VALVAVAN.ERG.Logic.DataAccess.Util
             var decompressed = new StringBuilder();
             int totalLength = 0;
 
-            // A chunk boundary may split a multi-byte UTF-8 character, and decoding each chunk
-            // alone then garbles that character.
+            // A chunk boundary may split a multi-byte UTF-8 character, so one decoder reads all
+            // chunks and keeps the bytes of a split character for the next one.
             byte[] buf = new byte[4096];
+            Decoder decoder = Encoding.UTF8.GetDecoder();
+            char[] chars = new char[Encoding.UTF8.GetMaxCharCount(buf.Length)];
 
             Stream stream = new InflaterInputStream(new MemoryStream(data));
             try
@@ -60,7 +62,7 @@ namespace VALVAVAN.ERG.Logic.DataAccess.Util
                         break;
 
                     totalLength += sizeRead;
-                    decompressed.Append(Encoding.UTF8.GetString(buf, 0, sizeRead));
+                    decompressed.Append(chars, 0, decoder.GetChars(buf, 0, sizeRead, chars, 0));
                 }
                 stream.Close();
                 return decompressed.ToString();

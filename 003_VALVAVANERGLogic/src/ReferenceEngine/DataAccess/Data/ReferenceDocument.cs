@@ -151,5 +151,12 @@ namespace VALVAVAN.ERG.Logic.ReferenceEngine.DataAccess.Data {
 			// is not compared.
 			return (this.Id == castObj.Id && this.OId == castObj.OId);
 		}
+
+		/// <summary>
+		/// Method to generate hashcode; equal documents share their id.
+		/// </summary>
+		public override int GetHashCode() {
+			return Id;
+		}
 	}
 }

@@ -213,12 +213,12 @@ namespace VALVAVAN.ERG.Logic.ReferenceEngine.DataAccess.Data {
 		public SavedState IdentifyingInfo {
 			get {
 				// Built anew on each read and never stored, as nothing assigns mIdentifyingInfo;
-				// it needs both TopicType and Doc to be non-null.
+				// it needs TopicType to be non-null, and a topic without Doc has no DocId.
 				if (mIdentifyingInfo == null) {
 					return new SavedState {
                         Title = this.Title,
                         ReferenceTopicTypeId = this.TopicType.Id,
-                        DocId = Doc.Id
+                        DocId = Doc?.Id
                     };
 				}
 				return mIdentifyingInfo;

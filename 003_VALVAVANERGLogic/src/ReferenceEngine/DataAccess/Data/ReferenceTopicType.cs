@@ -116,6 +116,9 @@ namespace VALVAVAN.ERG.Logic.ReferenceEngine.DataAccess.Data {
 				}
 				return mRootTopics;
 			}
+			set {
+				mRootTopics = value;
+			}
 		}
 
 		/// <summary>
