@@ -34,7 +34,6 @@ namespace VALVAVAN.Erg
         /// </summary>
         static App()
         {
-            sLogger = ErgLogManager.GetLogger(typeof(App));
             ErgLogManager.Initialize("erg.log");
             sLogger = ErgLogManager.GetLogger(typeof(App));
            
