@@ -122,7 +122,6 @@ namespace VALVAVAN.ERG.GuiLayer.Mapping.MapControl
             string name = "";
             if (protectiveZone != null && protectiveZone.Mappable != null)
             {
-                protectiveZone.Mappable.GetUnNumberList();
                 name = protectiveZone.Mappable.GetMappableName();
             }
 
@@ -131,7 +130,7 @@ namespace VALVAVAN.ERG.GuiLayer.Mapping.MapControl
 
         private void PrintUnNumber()
         {
-            string uneNumber = null;
+            string unNumber = null;
             if (protectiveZone != null && protectiveZone.Mappable != null)
             {
                 List<String> list = protectiveZone.Mappable.GetUnNumberList();
@@ -139,13 +138,13 @@ namespace VALVAVAN.ERG.GuiLayer.Mapping.MapControl
                 // zero.
                 if (int.Parse(list[0]) > 0)
                 {
-                    uneNumber = list[0];
+                    unNumber = list[0];
                 }
             }
 
-            if (uneNumber != null)
+            if (unNumber != null)
             {
-                identifierTextBox.printNamedInfo(Properties.Resources.PrintedUnLabel, uneNumber);
+                identifierTextBox.printNamedInfo(Properties.Resources.PrintedUnLabel, unNumber);
             }
             else
             {
