@@ -110,7 +110,7 @@ namespace VALVAVAN.ERG.Logic.DataAccess.Data
         /// Materials associated with a UN number
         /// have UN numbers > 1.
         /// </summary>
-        public bool HasValidUn { get { return UnNumber > 1; } }
+        public bool HasValidUn { get { return UnNumber > MIN_UN_NUMBER; } }
 
         private bool mIsChemWeapon;
         [DataMember]
@@ -419,7 +419,7 @@ namespace VALVAVAN.ERG.Logic.DataAccess.Data
         /// </summary>
         public static bool IsValidUn(int unNumber)
         {
-            return unNumber > 1;
+            return unNumber > MIN_UN_NUMBER;
         }
 
         public static bool IsValidUn(string unNumber)

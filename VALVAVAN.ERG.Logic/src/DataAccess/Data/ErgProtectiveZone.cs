@@ -46,7 +46,7 @@ namespace VALVAVAN.ERG.Logic.DataAccess.Data
     /// <summary>
     /// Shared by all instances, so a new zone starts from the direction last chosen anywhere.
     /// </summary>
-    private static int mLastWindDirection = 315;
+    private static int mLastWindDirection = INIT_WIND_DIRECTION;
 
     private const WhereSpilled WHERE_SPILLED_DEFAULT = WhereSpilled.land;
     private Mappable mMappable;
@@ -719,7 +719,7 @@ namespace VALVAVAN.ERG.Logic.DataAccess.Data
 
       this.mWindDirection = INIT_WIND_DIRECTION;
 
-      this.mWhereSpilled = WhereSpilled.land;
+      this.mWhereSpilled = WHERE_SPILLED_DEFAULT;
 
       // HasFireDistances reads the current distance. In a new zone that distance is null, giving
       // hide. During RefreshMappable it is still the distance from

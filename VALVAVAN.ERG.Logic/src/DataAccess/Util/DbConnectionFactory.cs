@@ -37,19 +37,19 @@ namespace VALVAVAN.ERG.Logic.DataAccess.Util {
             try {
                 
                 string defaultDatabaseConstant = ConfigurationSettings.GetSetting(
-                  "Connection String");
+                  ConfigurationSettings.SETTINGNAME_DB_CONSTRING);
                 if (defaultDatabaseConstant != null) {
                     connectionString = defaultDatabaseConstant;
                 }            
                 
                 string databaseTypeConstant = ConfigurationSettings.GetSetting(   
-                  "Database Type");
+                  ConfigurationSettings.SETTINGNAME_DB_TYPE);
                 if (databaseTypeConstant != null) {
                     databaseType = databaseTypeConstant;
                 }
 
                 string useApplicationPathConstant = ConfigurationSettings.GetSetting(
-                    "Use Application Path");
+                    ConfigurationSettings.SETTINGNAME_DB_USEAPPPATH);
                 if (useApplicationPathConstant != null) {
                     // bool.Parse accepts only "true" or "false", ignoring case. Any other text
                     // throws, and the catch below reports it as a configuration error.
@@ -206,7 +206,7 @@ namespace VALVAVAN.ERG.Logic.DataAccess.Util {
         /// therefore use "sqlite" until Instance has been read.
         /// </summary>
         private static string databaseType = SQLITE;
-        private string connectionString = "Data Source=" + DEFAULT_FILENAME;
+        private string connectionString = DATASOURCE_TAG + DEFAULT_FILENAME;
         /// <summary>
         /// Because this defaults to true, the connection string is rewritten to the application
         /// directory unless the setting says false.
