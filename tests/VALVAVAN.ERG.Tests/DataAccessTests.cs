@@ -108,7 +108,7 @@ namespace VALVAVAN.ERG.Tests
             Assert.Equal(50, metric.IsolationDistance);
             Assert.Equal("m", metric.IsolationUnit.Abbreviation);
             Assert.Equal(300, metric.EvacuationDistance);
-            Assert.True(metric.EvacuationDistanceIsDownind);
+            Assert.True(metric.EvacuationDistanceIsDownwind);
             Assert.Equal(800, metric.FireDistance);
 
             var imperial = GuidePageDAO.FindGuideDistances(128, UnitSystem.Imperial);

@@ -377,7 +377,7 @@ namespace VALVAVAN.ERG.Logic.DataAccess.DAO
                     if (erg.EvacuationDistance != null)
                     {
                         erg.EvacuationUnit = Unit.GetUnit((int)QueryUtil.GetNullableInt(dataRdr, GuideDistanceTable.EVACUATION_UNITS_ID));
-                        erg.EvacuationDistanceIsDownind = QueryUtil.GetBoolfromTinyInt(dataRdr, GuideDistanceTable.EVACUATION_IS_DOWNWIND);
+                        erg.EvacuationDistanceIsDownwind = QueryUtil.GetBoolfromTinyInt(dataRdr, GuideDistanceTable.EVACUATION_IS_DOWNWIND);
                         erg.EvacuationDistanceIsForLargeSpill = QueryUtil.GetBoolfromTinyInt(dataRdr, GuideDistanceTable.EVACUATION_IS_FOR_LARGE_SPILL);
                     }
                     // Records the system that was requested, which is the same system the

@@ -28,7 +28,7 @@ namespace VALVAVAN.ERG.Logic.DataAccess.Data
 
         public Unit EvacuationUnit { get; set; }
 
-        public bool? EvacuationDistanceIsDownind { get; set; }
+        public bool? EvacuationDistanceIsDownwind { get; set; }
 
         public bool? EvacuationDistanceIsForLargeSpill { get; set; }
 

@@ -283,9 +283,9 @@ namespace VALVAVAN.ERG.Logic.DataAccess.Data
                     returnValue.ProtectiveActionDistance = guideDistance.MetricDistances.EvacuationDistance.Value;
                     returnValue.ProtectiveActionDistanceLabel = preferredFormatter.EvacuationDistance(guideDistance);
                 }
-                if (guideDistance.EvacuationDistanceIsDownind.HasValue)
+                if (guideDistance.EvacuationDistanceIsDownwind.HasValue)
                 {
-                    returnValue.IsDownwindEvac = guideDistance.EvacuationDistanceIsDownind.Value;
+                    returnValue.IsDownwindEvac = guideDistance.EvacuationDistanceIsDownwind.Value;
                 }
                 // The isolation-only sentence is the default and is replaced when an evacuation
                 // label exists.
@@ -296,7 +296,7 @@ namespace VALVAVAN.ERG.Logic.DataAccess.Data
                     returnValueLabel = new StringBuilder(string.Format(Resource.GuidePageDistanceSentenceIsolationAndEvacuation,
                         returnValue.IsolationZoneRadiusLabel,
                         returnValue.ProtectiveActionDistanceLabel,
-                        (guideDistance.EvacuationDistanceIsDownind.HasValue && guideDistance.EvacuationDistanceIsDownind.Value ? Resource.GuidePageDistanceSuffixDownwind : Resource.GuidePageDistanceSuffixAllDirections)));
+                        (guideDistance.EvacuationDistanceIsDownwind.HasValue && guideDistance.EvacuationDistanceIsDownwind.Value ? Resource.GuidePageDistanceSuffixDownwind : Resource.GuidePageDistanceSuffixAllDirections)));
                 }
                 returnValue.Label = returnValueLabel.ToString();
             }
