@@ -72,13 +72,13 @@ namespace VALVAVAN.ERG.Logic.Formatters
                 TiipadFormatGroup.List(material, unitSystem))
                 .ToList());
 
-            allFormatGroups.ForEach(tipadGroup => tipadGroup.Locale = locale);
+            allFormatGroups.ForEach(tiipadGroup => tiipadGroup.Locale = locale);
 
             StringBuilder spillMainRow = new StringBuilder();
 			string spillDataCells = TiipadDataFormatterResource.TiipadSpillDataCells;
             // The TIH column appears only if at least one group has gases. In that case every row
             // gets a TIH cell, and rows without gases show the "None" text.
-            bool theStartOfChemicalBreach = allFormatGroups.Any(t => t.Distance.TihGases != null && t.Distance.TihGases.Count() > 0);
+            bool hasTihGases = allFormatGroups.Any(t => t.Distance.TihGases != null && t.Distance.TihGases.Count() > 0);
             foreach (var dist in allFormatGroups)
             {
                 StringBuilder smallSpillData = new StringBuilder();
@@ -121,13 +121,13 @@ namespace VALVAVAN.ERG.Logic.Formatters
                     dist.Name,
                     smallSpillData.ToString(),
                     largeSpillData.ToString(),
-                    theStartOfChemicalBreach ? gasString : ""));
+                    hasTihGases ? gasString : ""));
             }
 
 
 
 
-			tiipadStr.Append(String.Format(TiipadDataFormatterResource.TiipadTable, theStartOfChemicalBreach ?
+			tiipadStr.Append(String.Format(TiipadDataFormatterResource.TiipadTable, hasTihGases ?
                                     TiipadDataFormatterResource.TihColumnHeader :
                                     "", spillMainRow));
 
@@ -148,23 +148,23 @@ namespace VALVAVAN.ERG.Logic.Formatters
             //Sort the formatGroups!
             formatGroups.Sort();
 
-            TiipadFormatGroup lastTipadGroup = null;
+            TiipadFormatGroup lastTiipadGroup = null;
             foreach (var tiipadGroup in formatGroups)
             {
                 // The earlier group's materials are appended onto the current group. The current
                 // group is then carried forward, so a run of equal groups ends up as one group
                 // holding every material.
-                if (lastTipadGroup != null)
-                    if (tiipadGroup.UnNumber == lastTipadGroup.UnNumber && tiipadGroup.Distance.distancesEqual(lastTipadGroup.Distance))
-                        tiipadGroup.Materials = tiipadGroup.Materials.Concat(lastTipadGroup.Materials).ToList();
+                if (lastTiipadGroup != null)
+                    if (tiipadGroup.UnNumber == lastTiipadGroup.UnNumber && tiipadGroup.Distance.distancesEqual(lastTiipadGroup.Distance))
+                        tiipadGroup.Materials = tiipadGroup.Materials.Concat(lastTiipadGroup.Materials).ToList();
                     else
-                        combinedFormatGroups.Add(lastTipadGroup);
+                        combinedFormatGroups.Add(lastTiipadGroup);
 
-                lastTipadGroup = tiipadGroup;
+                lastTiipadGroup = tiipadGroup;
             }
             // Adds the group that was still being carried when the loop ended.
-            if (lastTipadGroup != null)
-                combinedFormatGroups.Add(lastTipadGroup);
+            if (lastTiipadGroup != null)
+                combinedFormatGroups.Add(lastTiipadGroup);
 
             return combinedFormatGroups;
         }

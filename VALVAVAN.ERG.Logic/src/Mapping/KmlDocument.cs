@@ -362,8 +362,8 @@ namespace VALVAVAN.ERG.Logic.Mapping
 
         private void addTextToChild(string text, XmlElement targetNode)
         {
-            XmlText a1 = CreateTextNode(text);
-            targetNode.AppendChild(a1);
+            XmlText textNode = CreateTextNode(text);
+            targetNode.AppendChild(textNode);
         }
 
         private XmlElement addChild(string tagName, XmlElement targetNode)

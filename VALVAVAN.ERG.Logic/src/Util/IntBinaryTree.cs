@@ -28,12 +28,12 @@ namespace VALVAVAN.ERG.Logic.Util
 
         #region Public Methods
 
-        public void Insert(int ii)
+        public void Insert(int value)
         {
             Node newNode;
 
             newNode = new Node();
-            newNode.value = ii;
+            newNode.value = value;
 
             if (IsTreeEmpty())
             {
@@ -87,33 +87,33 @@ namespace VALVAVAN.ERG.Logic.Util
         /// Returns false on an empty tree. Recursion depth equals tree height, so a very deep tree
         /// can exhaust the stack.
         /// </summary>
-        public bool Find(int ii)
+        public bool Find(int value)
         {
             if (root == null)
             {
                 return false;
             }
 
-            return this.FindNode(root, ii); // start We start from root        
+            return this.FindNode(root, value); // start We start from root        
         }
 
 
         //finds the given node by traversing through organised tree
-        private bool FindNode(Node node, int ii)
+        private bool FindNode(Node node, int value)
         {
-            if (node.value == ii)
+            if (node.value == value)
             {
                 return true;
             }
 
-            if (ii < node.value)
+            if (value < node.value)
             {
                 if (node.left == null)
                 {
                     return false;
                 }
 
-                return this.FindNode(node.left, ii);
+                return this.FindNode(node.left, value);
             }
 
             if (node.right == null)
@@ -121,7 +121,7 @@ namespace VALVAVAN.ERG.Logic.Util
                 return false;
             }
 
-            return this.FindNode(node.right, ii);
+            return this.FindNode(node.right, value);
 
         }
 

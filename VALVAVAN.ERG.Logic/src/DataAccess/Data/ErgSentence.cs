@@ -7,13 +7,13 @@ namespace VALVAVAN.ERG.Logic.DataAccess.Data
     /// </summary>
     public class ErgSentence
     {
-        private int ERG_Sentence_ID;
+        private int ergSentenceId;
         private String stringValue;
         private int formatCode;
 
         public ErgSentence() { }
         public int Code { get => formatCode; set => formatCode = value; }
         public String StringValue { get => stringValue; set => stringValue = value; }
-        public int ErgSentenceID { get => ERG_Sentence_ID; set => ERG_Sentence_ID = value; }
+        public int ErgSentenceID { get => ergSentenceId; set => ergSentenceId = value; }
     }
 }

@@ -25,7 +25,7 @@ namespace VALVAVAN.ERG.Logic.ReferenceEngine.DataAccess.DAO {
 			// Keyed by image file name, so a localized image hides the English image with the same
 			// name.
 			Dictionary<string, HtmlImage> imageTable = new Dictionary<string, HtmlImage>();
-			ReferenceDocumentImage lclImag;
+			ReferenceDocumentImage image;
 			string lastKey;
 			
 			IDataReader reader = null;
@@ -54,13 +54,13 @@ namespace VALVAVAN.ERG.Logic.ReferenceEngine.DataAccess.DAO {
 
 					// Add all images in 'locale'
 					while (reader.Read()) {
-						lclImag = new ReferenceDocumentImage(
+						image = new ReferenceDocumentImage(
 							QueryUtil.GetInt(reader, 0), 
 							QueryUtil.GetString(reader, 1)
 						);
 						// Add throws on a duplicate file name within one locale; the catch then
 						// turns it into DataAccessException.
-						imageTable.Add (lclImag.ImageFileName, lclImag);
+						imageTable.Add (image.ImageFileName, image);
 					}
 					// Must close before the command runs again on the same connection.
 					reader.Close();
@@ -78,11 +78,11 @@ namespace VALVAVAN.ERG.Logic.ReferenceEngine.DataAccess.DAO {
 							lastKey = QueryUtil.GetString(fallBackReader, 1);
 							// Keeps the localized image when both locales have one with this name.
 							if (!imageTable.ContainsKey(lastKey)) {
-								lclImag = new ReferenceDocumentImage(
+								image = new ReferenceDocumentImage(
 									QueryUtil.GetInt(fallBackReader, 0),
 									lastKey
 								);
-								imageTable.Add(lastKey, lclImag);
+								imageTable.Add(lastKey, image);
 							}
 						}
 					}
@@ -124,13 +124,13 @@ namespace VALVAVAN.ERG.Logic.ReferenceEngine.DataAccess.DAO {
 				using(IDbCommand cmd = connection.CreateCommand()) {
 					cmd.CommandText = "SELECT image FROM reference_document_image WHERE reference_document_image_id = @imageIdName";
 					cmd.CommandType = CommandType.Text;
-					IDbDataParameter imagePathParameter = cmd.CreateParameter();
-					imagePathParameter.ParameterName = "@imageIdName";
+					IDbDataParameter imageIdParameter = cmd.CreateParameter();
+					imageIdParameter.ParameterName = "@imageIdName";
 					// The integer id is bound as a string type.
-					imagePathParameter.DbType = DbType.String;
-					imagePathParameter.Direction = ParameterDirection.Input;
-					imagePathParameter.Value = referenceDocumentImage.Id;
-					cmd.Parameters.Add(imagePathParameter);
+					imageIdParameter.DbType = DbType.String;
+					imageIdParameter.Direction = ParameterDirection.Input;
+					imageIdParameter.Value = referenceDocumentImage.Id;
+					cmd.Parameters.Add(imageIdParameter);
 					DbConnectionFactory.Open(connection);
 					reader = cmd.ExecuteReader();
 				}
