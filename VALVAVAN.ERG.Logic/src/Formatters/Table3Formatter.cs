@@ -44,7 +44,6 @@ namespace VALVAVAN.ERG.Logic.Formatters
                 List<ErgTable3FormatGroup> list = new List<ErgTable3FormatGroup>();
                 List<ErgMaterial> matList = new List<ErgMaterial>();
                 List<ErgTable3> table3List = new List<ErgTable3>();    //master list to compare to.
-                List<ErgTable3> tempList;
                 foreach (ErgMaterial m in materials)
                 {
                     // Materials with no Table 3 entries are skipped and do not break a run of
@@ -53,11 +52,10 @@ namespace VALVAVAN.ERG.Logic.Formatters
 
                     if (currentList != null && currentList.Count > 0)
                     {
-                        tempList = currentList;
                         // The first material with entries always starts a new group, because the
                         // master list is still empty and the comparison returns false on an empty
                         // list.
-                        if (compareTable3List(table3List, tempList))
+                        if (compareTable3List(table3List, currentList))
                         {
                             matList.Add(m);
                         }
@@ -76,7 +74,7 @@ namespace VALVAVAN.ERG.Logic.Formatters
                         // After this line the master list is always the latest material's entries.
                         // A group is compared only with the material just before it, not with the
                         // group's first member.
-                        table3List = tempList;
+                        table3List = currentList;
                     }
                 }
 

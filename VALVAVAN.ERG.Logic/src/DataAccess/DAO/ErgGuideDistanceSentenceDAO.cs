@@ -30,11 +30,9 @@ namespace VALVAVAN.ERG.Logic.DataAccess.DAO {
         /// </summary>
         public static ErgGuideDistanceSentence Retrieve(int id, Locale locale) {
             string queryString = $@"{SELECT_USED_COLUMNS}
-                    WHERE {ID} = {"@id"} AND {LOCALE_ID} = {"@locale_id"}";
+                    WHERE {ID} = @id AND {LOCALE_ID} = @locale_id";
 
-            ErgGuideDistanceSentence returnSentence = new QueryBuilder<ErgGuideDistanceSentence>(queryString).AddIntParam("@id", id).AddIntParam("@locale_id", locale).Retrieve(CreateErgGuideDistanceSentence);
-
-            return returnSentence;
+            return new QueryBuilder<ErgGuideDistanceSentence>(queryString).AddIntParam("@id", id).AddIntParam("@locale_id", locale).Retrieve(CreateErgGuideDistanceSentence);
         }
 
         private static ErgGuideDistanceSentence CreateErgGuideDistanceSentence(IDataReader reader) {

@@ -57,7 +57,7 @@ namespace VALVAVAN.ERG.Logic.DataAccess.DAO {
         /// built on SELECT_ALL_COLUMNS.
         /// </summary>
         private static ErgIedHiExp ReadHiExpIed(IDataReader dataRdr) {
-            ErgIedHiExp hiExpIed = new ErgIedHiExp {
+            return new ErgIedHiExp {
                 ErgIedStandoffHiExpId = QueryUtil.GetInt(dataRdr, ID),
                 Description = QueryUtil.GetString(dataRdr, THREAT_DESCRIPTION),
                 IconResourceName = QueryUtil.GetString(dataRdr, ICON_RESOURCE_NAME),
@@ -70,8 +70,6 @@ namespace VALVAVAN.ERG.Logic.DataAccess.DAO {
                 ExplosivesCapacityUnit = Unit.GetUnit(QueryUtil.GetInt(dataRdr, EXPLOSIVES_CAPACITY_UNITS_ID)),
                 DistanceUnit = Unit.GetUnit(QueryUtil.GetInt(dataRdr, DISTANCE_UNITS_ID))
             };
-
-            return hiExpIed;
         }
 
         /// <summary>
@@ -81,18 +79,16 @@ namespace VALVAVAN.ERG.Logic.DataAccess.DAO {
         public static ErgIedHiExp find(int id, UnitSystem unitSystem, Locale locale) {
             string query = $@"
                 {SELECT_ALL_COLUMNS}
-                WHERE {BASE_TABLE_ALIAS}.{ID} = {"@id"}
-                    AND {UNIT_TABLE_ALIAS}.{UnitDAO.UnitTable.UNIT_SYSTEM} = {"@unitSystem"}
-                    AND {LOCALIZED_TABLE_ALIAS}.{LOCALE_ID} = {"@locale"}
+                WHERE {BASE_TABLE_ALIAS}.{ID} = @id
+                    AND {UNIT_TABLE_ALIAS}.{UnitDAO.UnitTable.UNIT_SYSTEM} = @unitSystem
+                    AND {LOCALIZED_TABLE_ALIAS}.{LOCALE_ID} = @locale
                 ";
 
-            ErgIedHiExp hiExp = new QueryBuilder<ErgIedHiExp>(query)
+            return new QueryBuilder<ErgIedHiExp>(query)
                 .AddIntParam("@id", id)
                 .AddIntParam("@unitSystem", unitSystem)
                 .AddIntParam("@locale", locale)
                 .Retrieve(ReadHiExpIed);
-
-            return hiExp;
         }
 
         /// <summary>

@@ -65,7 +65,7 @@ namespace VALVAVAN.ERG.Logic.DataAccess.DAO
             // column of the same name, so adding one there would make the query ambiguous.
             var sql = $@"
                 {SELECT_USED_COLUMNS}
-                WHERE {ID} = {"@id"} AND {UNIT_TABLE_ALIAS}.{UnitDAO.UnitTable.UNIT_SYSTEM} = {"@unitSystem"}
+                WHERE {ID} = @id AND {UNIT_TABLE_ALIAS}.{UnitDAO.UnitTable.UNIT_SYSTEM} = @unitSystem
                 ";
             ErgTiipadDistance tiipadDist = null;
 
@@ -137,7 +137,7 @@ namespace VALVAVAN.ERG.Logic.DataAccess.DAO
         {
             var sql = $@"
                 {SELECT_USED_COLUMNS}
-                WHERE {MATERIAL_ID} = {"@id"} AND {UNIT_TABLE_ALIAS}.{UnitDAO.UnitTable.UNIT_SYSTEM} = {"@unitSystem"}
+                WHERE {MATERIAL_ID} = @id AND {UNIT_TABLE_ALIAS}.{UnitDAO.UnitTable.UNIT_SYSTEM} = @unitSystem
                 ";
             // An empty list is returned rather than null when the material has no distances in
             // this unit system.
@@ -205,8 +205,8 @@ namespace VALVAVAN.ERG.Logic.DataAccess.DAO
         {
             var sql = $@"
                 {SELECT_USED_COLUMNS}
-                WHERE {MATERIAL_ID} = {"@id"} AND {IS_WATER_REACTIVE} = {"@whereSpilled"} AND
-                    {UNIT_TABLE_ALIAS}.{UnitDAO.UnitTable.UNIT_SYSTEM} = {"@unitSystem"}
+                WHERE {MATERIAL_ID} = @id AND {IS_WATER_REACTIVE} = @whereSpilled AND
+                    {UNIT_TABLE_ALIAS}.{UnitDAO.UnitTable.UNIT_SYSTEM} = @unitSystem
                 ";
             ErgTiipadDistance tiipadDist = null;
 
@@ -279,7 +279,7 @@ namespace VALVAVAN.ERG.Logic.DataAccess.DAO
                 FROM {BASE_TABLE} {BASE_TABLE_ALIAS}
                 INNER JOIN {LOCALIZED_TABLE} {LOCALIZED_TABLE_ALIAS}
                     ON {BASE_TABLE_ALIAS}.{NOTE_ID} = {LOCALIZED_TABLE_ALIAS}.{LOCALIZED_TABLE_ID}
-                WHERE {BASE_TABLE_ALIAS}.{ID} = {"@id"} AND {LOCALIZED_TABLE_ALIAS}.{LOCALE_ID} = {"@locale"}
+                WHERE {BASE_TABLE_ALIAS}.{ID} = @id AND {LOCALIZED_TABLE_ALIAS}.{LOCALE_ID} = @locale
                 ";
             var note = "";
 

@@ -130,7 +130,7 @@ namespace VALVAVAN.ERG.Logic.DataAccess.DAO
            GUIDE_PAGE_TABLE_ALIAS, GuidePageTable.PAGE);
 
             // The result is empty, not null, when the locale has no pages.
-            List<ErgGuidePage> erg = new List<ErgGuidePage>(); ;
+            List<ErgGuidePage> erg = new List<ErgGuidePage>();
             IDataReader dataRdr = null;
             IDbConnection cn = DbConnectionFactory.Instance.GetConnection();
             try

@@ -108,7 +108,7 @@ namespace VALVAVAN.ERG.Logic.DataAccess.Data
             }
             //if both have a material, check to make sure they are equal
             //but if they are both null, we know that they are worst case and they are equal
-            return (objdist.Material == null || this.Material.MaterialId == ((ProtectiveDistanceMaterial)obj).Material.MaterialId);
+            return (objdist.Material == null || this.Material.MaterialId == objdist.Material.MaterialId);
         }
 
         #endregion
