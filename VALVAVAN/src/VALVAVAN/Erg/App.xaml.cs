@@ -104,7 +104,7 @@ namespace VALVAVAN.Erg
         {
            
             // Other setting changes are ignored, and only a language change rebuilds the windows.
-            if (e.PropertyName == "LanguageSetting")
+            if (e.PropertyName == ErgSettings.LANGUAGE_SETTING)
             {
                 this.CloseApplicationWindows();
                 ShowInitialMainControl();
